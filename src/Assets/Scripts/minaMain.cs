@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Mina behaviour.
+/// </summary>
+public class minaMain : mina {
+    private void Awake() {
+        isMain = true;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class atomicExplosionMain : atomicExplosion
+{
+
+    // Use this for initialization
+    void Awake () {
+        isMain = true;
+    }
+	
+}

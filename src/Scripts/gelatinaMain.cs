@@ -1,0 +1,7 @@
+public class gelatinaMain : gelatina
+{
+    private void Awake()
+    {
+      this.isMain = true;
+    }
+}

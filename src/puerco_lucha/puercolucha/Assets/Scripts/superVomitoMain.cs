@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class superVomitoMain : superVomito {
+    void Awake()
+    {
+        ShouldSyncRotation = true;
+        isMain = true;
+    }
+}
