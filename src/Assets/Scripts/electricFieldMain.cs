@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// ElectricField behaviour.
+/// </summary>
+public class electricFieldMain : electricField {
+    private void Awake() {
+        isMain = true;
+    }
+}

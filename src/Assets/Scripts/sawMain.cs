@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Saw behaviour.
+/// </summary>
+public class sawMain : saw {
+    private void Awake() {
+        isMain = true;
+    }
+}

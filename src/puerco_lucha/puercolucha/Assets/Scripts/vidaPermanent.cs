@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// corazón permanente: los animales lo mueven con AlterTransform
+public class vidaPermanent : PhotonSyncedBehaviour {
+}
