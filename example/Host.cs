@@ -89,7 +89,7 @@ public static class Host
         return word;
     }
 
-    // Every UI text of the level (object name and text), then the sounds playing.
+    // Every UI text of the level (object name and text), then the sounds playing and the minimap's markers.
     static void Show()
     {
         Console.WriteLine("--- t=" + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + "s");
@@ -98,6 +98,9 @@ public static class Host
         foreach (GameObject root in Build.levelRoots.Concat(GameObject.FindGameObjectsWithTag("mainPlayer")))
             Walk(root, seen, playing);
         Console.WriteLine("sounds playing: " + (playing.Count == 0 ? "none" : string.Join(", ", playing)));
+        MapCanvasController map = MapCanvasController.Instance;   // the minimap's markers and their sprites
+        if (map != null)
+            Console.WriteLine("minimap: " + string.Join(", ", map.markers.Select(m => m.name + " " + m.shownSprite?.name + (m.isActive ? "" : " (hidden)"))));
     }
 
     // Texts under a CanvasGroup with alpha 0 are there but not seen: marked "(hidden)".

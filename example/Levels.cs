@@ -159,7 +159,8 @@ static class Levels
         novia.AddComponent<PhotonView>();
         Go("mesh", novia).AddComponent<Animation>();
         Add<novia>(novia);
-        Prefabs.Animal("npcOnline1", "player", typeof(onlineNPC), null, V(-30, 2, 30));
+        Prefabs.Animal("npcOnline1", "player", typeof(onlineNPC), null, V(-30, 2, 30))
+            .GetComponent<MapMarker>().isActive = true;   // shown on the minimap (only the local player's own is not)
 
         // --- one of each world object
         World.VacaTL(null, V(30, 2, -60));
