@@ -175,7 +175,7 @@ static class Levels
         Go("alexis", ufo, 0, 1, 0);
         World.Synced("hole", null, typeof(hole), V(-60, 0.5f, 60), 6f, true, null);
         GameObject tower = World.Synced("treeTower", null, typeof(treeTower), V(70, 0, -70), 0f, true, null);
-        Box(tower, V(30, 10, 30), true, V(0, 5, 0));
+        Box(tower, V(80, 10, 80), true, V(0, 5, 0));   // its reach: a ball thrown level from 5 up comes down 30-40 away
         World.Synced("goldenBurgerPermanent", "golden", typeof(goldenBurgerPermanent), V(0, 10, 0), 1.5f, true, false);
         GameObject foodP = World.Synced("foodPermanent", "foodP", typeof(foodPermanent), V(20, 1, -20), 1f, false, true);
         foodP.AddComponent<SpriteRenderer>();

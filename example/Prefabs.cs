@@ -23,8 +23,8 @@ static class Prefabs
     {
         ("misil", typeof(misil), "misil", true, true, 1f),
         ("misilMain", typeof(misilMain), "misil", true, true, 1f),
-        ("misilSuper", typeof(misilSuper), "super", true, true, 3f),
-        ("misilSuperMain", typeof(misilSuperMain), "super", true, true, 3f),
+        ("misilSuper", typeof(misilSuper), "super", false, true, 3f),
+        ("misilSuperMain", typeof(misilSuperMain), "super", false, true, 3f),
         ("mina", typeof(mina), "mina", false, true, 1f),
         ("minaMain", typeof(minaMain), "mina", false, true, 1f),
         ("minaExplosion", typeof(minaExplosion), null, true, false, 8f),

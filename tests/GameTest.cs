@@ -16,6 +16,7 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefsPath);
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ClosedPort()); // the leaderboard never leaves this machine
         Host.Setup();
+        UnityEngine.Random.InitState(6); // the same meadow each run
     }
 
     // A local port where nothing listens.

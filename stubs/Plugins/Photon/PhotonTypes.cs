@@ -21,7 +21,6 @@ public class PhotonStream
     }
 
     public bool isWriting { get { return write; } }
-    public bool isReading { get { return !write; } }
 
     public void SendNext(object obj)
     {

@@ -65,7 +65,6 @@ namespace UnityEngine
         }
 
         public void EnableKeyword(string keyword) { keywords.Add(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
 
         public void CopyPropertiesFromMaterial(Material source)
         {

@@ -79,6 +79,7 @@ namespace UnityEngine
     {
         internal const float step = 0.02f;
         private const float touch = 1e-4f; // boxes this close count as touching
+        private const float friction = 0.6f;
         private static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         private static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
         private static Dictionary<(Collider, Collider), Contact> contacts = new Dictionary<(Collider, Collider), Contact>();
@@ -169,7 +170,7 @@ namespace UnityEngine
         }
 
         // Along the axis of least overlap: a moving body leaves a static or kinematic one (two moving bodies share
-        // the way); the velocity into the other is dropped.
+        // the way); the velocity into the other is dropped and friction slows the sliding.
         private static void PushApart(Bounds a, Rigidbody ra, Bounds b, Rigidbody rb)
         {
             int axis = 0;
@@ -193,7 +194,11 @@ namespace UnityEngine
             body.transform.position += dir * depth;
             Vector3 v = body.velocity;
             float into = Vector3.Dot(v, dir);
-            if (into < 0f) body.velocity = v - dir * into;
+            if (into >= 0f) return;
+            v -= dir * into; // what is left slides along the surface
+            // Unity's default material: dynamic friction 0.6 slows the sliding (Coulomb).
+            float speed = v.magnitude;
+            body.velocity = speed > 0f ? v * (Mathf.Max(0f, speed + into * friction) / speed) : v;
         }
 
         private static void Notify((Collider a, Collider b) key, Contact c, string phase)
