@@ -103,13 +103,17 @@ public class GrowthTests : GameTest
         Assert.Equal(level + 1, me.countGrow);
         Assert.True(vidaP.transform.position.y > 90f);
 
-        // vidaAzul: straight to level 62, and it moves away
+        // vidaAzul: straight to level 62, and it moves away; taking it starts its way back, 5 s later it is at its place
         GameObject vidaAzul = GameObject.Find("vidaAzul");
+        int ways = Debug.logs.Count(l => l == "corrutina activada");
         Touch(vidaAzul.transform, me);
         Assert.Equal(62, me.countGrow);
         Assert.Equal(800f, vidaAzul.transform.position.y);
         Assert.Equal("x62", TextOf("levelText"));
         Assert.Equal("E.T", TextOf("animalText"));
+        Assert.True(Debug.logs.Count(l => l == "corrutina activada") > ways);
+        Do("wait 5.1");
+        Assert.Equal(new Vector3(-20, 2, -20), vidaAzul.transform.position);
 
         // a new round, then every level in turn: its model, speeds, jumps, texts and first-time captions
         Do("click menu Play", "wait 0.1");

@@ -156,7 +156,7 @@ namespace UnityEngine
             {
                 bool known = before.TryGetValue(pair.Key, out Contact old) && old.trigger == pair.Value.trigger;
                 if (!known) Notify(pair.Key, pair.Value, "Enter");
-                else if (pair.Value.trigger) Notify(pair.Key, pair.Value, "Stay");
+                if (pair.Value.trigger) Notify(pair.Key, pair.Value, "Stay"); // as Unity: the step of entry too
             }
         }
 
@@ -169,19 +169,19 @@ namespace UnityEngine
             hi[i] = b.max;
         }
 
-        // Along the axis of least overlap: a moving body leaves a static or kinematic one (two moving bodies share
+        // The shortest way out, along one axis: a moving body leaves a static or kinematic one (two moving bodies share
         // the way); the velocity into the other is dropped and friction slows the sliding.
         private static void PushApart(Bounds a, Rigidbody ra, Bounds b, Rigidbody rb)
         {
             int axis = 0;
-            float depth = float.MaxValue;
+            float depth = float.MaxValue, side = 1f;
             for (int k = 0; k < 3; k++)
             {
-                float d = Mathf.Min(a.max[k], b.max[k]) - Mathf.Max(a.min[k], b.min[k]);
-                if (d < depth) { depth = d; axis = k; }
+                float up = b.max[k] - a.min[k], down = a.max[k] - b.min[k]; // how far a must go to leave b either way
+                if (Mathf.Min(up, down) < depth) { depth = Mathf.Min(up, down); axis = k; side = up <= down ? 1f : -1f; }
             }
             Vector3 dir = Vector3.zero;
-            dir[axis] = a.center[axis] >= b.center[axis] ? 1f : -1f; // from b towards a
+            dir[axis] = side; // from b towards a
             depth = Mathf.Max(depth, 0f);
             bool da = Dynamic(ra), db = Dynamic(rb);
             float share = da && db ? 0.5f : 1f;
