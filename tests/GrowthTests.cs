@@ -8,8 +8,6 @@ public class GrowthTests : GameTest
 {
     static player[] AIAnimals() { return GameObject.FindGameObjectsWithTag("player").Where(g => g.name == "playerAnimado(Clone)").Select(g => g.GetComponent<player>()).ToArray(); }
 
-    static float Dist(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-
     static GameObject Dialog(Component who) { return who.transform.Find("dialog(Clone)")?.gameObject; }
 
     // Takes `thing` off anything it touched (one frame), then puts it against the side of `target` and lets the physics
@@ -49,7 +47,7 @@ public class GrowthTests : GameTest
         Assert.True(me.currentFood > food);
         Assert.NotNull(Dialog(me));
         Assert.True(Playing("muerdeSound"));
-        Assert.True(Dist(ai.transform.position, me.transform.position) > 5f);
+        Assert.True(Vector3.Distance(ai.transform.position, me.transform.position) > 5f);
         Assert.Equal(0, ai.countGrow);
 
         // equal: it talks (mate/dude/how/friend), nobody is eaten
@@ -174,7 +172,7 @@ public class GrowthTests : GameTest
         GameObject golden = GameObject.Find("goldenBurgerPermanent");
         Vector3 was = golden.transform.position;
         Do("wait 5");
-        Assert.True(Dist(was, golden.transform.position) > 1f);
+        Assert.True(Vector3.Distance(was, golden.transform.position) > 1f);
         for (int n = 1; n <= 2; n++)
         {
             AssertFoodByLevel(golden.transform, me);
@@ -254,9 +252,9 @@ public class GrowthTests : GameTest
         // poop timer due: it poops behind itself 4 s later
         a.cntForPoop = 171;
         Do("wait 3.9");
-        Assert.DoesNotContain(GameObject.FindGameObjectsWithTag("poop"), p => Dist(p.transform.position, a.transform.position) < 4f);
+        Assert.DoesNotContain(GameObject.FindGameObjectsWithTag("poop"), p => Vector3.Distance(p.transform.position, a.transform.position) < 4f);
         Do("wait 0.2");
-        Assert.Contains(GameObject.FindGameObjectsWithTag("poop"), p => Dist(p.transform.position, a.transform.position) < 4f);
+        Assert.Contains(GameObject.FindGameObjectsWithTag("poop"), p => Vector3.Distance(p.transform.position, a.transform.position) < 4f);
 
         // fallen out of the meadow: back at a random place over it at its next jump
         a.transform.position = new Vector3(300f, -30f, 0f);
@@ -288,7 +286,7 @@ public class GrowthTests : GameTest
 
     static bool Near(string tag, string name, Component ai, float distance)
     {
-        return GameObject.FindGameObjectsWithTag(tag).Any(g => g.name == name && Dist(g.transform.position, ai.transform.position) < distance);
+        return GameObject.FindGameObjectsWithTag(tag).Any(g => g.name == name && Vector3.Distance(g.transform.position, ai.transform.position) < distance);
     }
 
     [Fact]
@@ -328,15 +326,15 @@ public class GrowthTests : GameTest
         Touch(small, big);
         Assert.Equal(12, big.countGrow);
         Assert.Equal(0, small.countGrow);
-        Assert.True(Dist(small.transform.position, big.transform.position) > 5f);
+        Assert.True(Vector3.Distance(small.transform.position, big.transform.position) > 5f);
         Assert.NotNull(Dialog(big));
 
         // killed: it leaves a vida and food, and comes back at a random place at level 0
         Vector3 died = big.transform.position;
         big.TriggerDeath(false);
         Engine.Step();
-        Assert.Contains(GameObject.FindGameObjectsWithTag("vida"), v => Dist(v.transform.position, died) < 4f);
-        Assert.Equal(4, GameObject.FindGameObjectsWithTag("food1").Count(f => Dist(f.transform.position, died) < 5f));
+        Assert.Contains(GameObject.FindGameObjectsWithTag("vida"), v => Vector3.Distance(v.transform.position, died) < 4f);
+        Assert.Equal(4, GameObject.FindGameObjectsWithTag("food1").Count(f => Vector3.Distance(f.transform.position, died) < 5f));
         Assert.Equal(0, big.countGrow);
         Assert.InRange(big.transform.position.y, 9f, 20f);
 
