@@ -10,7 +10,6 @@ namespace UnityEngine
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
 
-
         // A copy of the object (a GameObject with its whole tree, or a component's GameObject tree, giving the copied
         // component). References that point inside the copied tree are pointed at the copies. Awake runs inside.
         public static T Instantiate<T>(T original) where T : Object

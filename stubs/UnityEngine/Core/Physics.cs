@@ -178,7 +178,8 @@ namespace UnityEngine
             for (int k = 0; k < 3; k++)
             {
                 float up = b.max[k] - a.min[k], down = a.max[k] - b.min[k]; // how far a must go to leave b either way
-                if (Mathf.Min(up, down) < depth) { depth = Mathf.Min(up, down); axis = k; side = up <= down ? 1f : -1f; }
+                float d = Mathf.Min(up, down);
+                if (d < depth) { depth = d; axis = k; side = up <= down ? 1f : -1f; }
             }
             Vector3 dir = Vector3.zero;
             dir[axis] = side; // from b towards a
