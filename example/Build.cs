@@ -18,7 +18,7 @@ static class Build
 
     // Root objects of the current level (for `show`), and objects of the level by name (for Text fields).
     public static readonly List<GameObject> levelRoots = new List<GameObject>();
-    static readonly Dictionary<string, GameObject> levelByName = new Dictionary<string, GameObject>();
+    public static readonly Dictionary<string, GameObject> levelByName = new Dictionary<string, GameObject>();
     public static bool inLevel;
 
     public static void Clear()

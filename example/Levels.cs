@@ -17,7 +17,7 @@ static class Levels
     // Every level: forget the last level's objects, build, then wire the inspector fields (Awake comes after).
     static void Level(Action build)
     {
-        levelRoots.Clear();
+        levelRoots.Clear(); levelByName.Clear();
         inLevel = true;
         try { build(); WireAll(); }
         finally { inLevel = false; }

@@ -112,6 +112,10 @@ public class GrowthTests : GameTest
         Assert.True(Debug.logs.Count(l => l == "corrutina activada") > ways);
         Do("wait 5.1");
         Assert.Equal(new Vector3(-20, 2, -20), vidaAzul.transform.position);
+        ways = Debug.logs.Count(l => l == "corrutina activada");   // an AI animal standing in it: one way back, not one a step
+        AIAnimals()[0].transform.position = vidaAzul.transform.position;
+        Do("wait 0.5");
+        Assert.Equal(ways + 1, Debug.logs.Count(l => l == "corrutina activada"));
 
         // a new round, then every level in turn: its model, speeds, jumps, texts and first-time captions
         Do("click menu Play", "wait 0.1");
@@ -329,10 +333,12 @@ public class GrowthTests : GameTest
         Assert.True(Vector3.Distance(small.transform.position, big.transform.position) > 5f);
         Assert.NotNull(Dialog(big));
 
-        // killed: it leaves a vida and food, and comes back at a random place at level 0
+        // killed (holding the boomerang): it leaves a vida and food, and comes back at a random place at level 0, unarmed
         Vector3 died = big.transform.position;
+        big.DoPowerup(POWERUP_TYPE.BOOME);
         big.TriggerDeath(false);
         Engine.Step();
+        Assert.True(big.amountBoome == 0 && !Armed(big));
         Assert.Contains(GameObject.FindGameObjectsWithTag("vida"), v => Vector3.Distance(v.transform.position, died) < 4f);
         Assert.Equal(4, GameObject.FindGameObjectsWithTag("food1").Count(f => Vector3.Distance(f.transform.position, died) < 5f));
         Assert.Equal(0, big.countGrow);

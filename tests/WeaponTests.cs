@@ -373,6 +373,16 @@ public class WeaponTests : GameTest
         Put(me, ai.transform.position + new Vector3(2.2f, 0, 0));   // in the shield, clear of the animal
         Assert.True(me.GetComponent<Rigidbody>().velocity.x > 20);
         Assert.True(me.fPartidaActiva);
+
+        // the meteorite's fire on a bigger player burns a level-0 animal that touches it: the kill is the player's
+        me.animalGrowsTo(4);
+        Put(me, fire(0, POWERUP_TYPE.SUPER, "misilSuper(Clone)").transform.position + new Vector3(0, 0, 4));
+        Transform onMe = me.transform.Find("fuego(Clone)");
+        me.animalGrowsTo(0);   // as small as the animal that comes: it is not eaten, only the fire reaches it
+        player npc = GameObject.Find("npcOnline1").GetComponent<player>();
+        Stand(npc, 0, onMe.position + new Vector3(0.6f, 0, 0));
+        Engine.Step();
+        Assert.Equal("x1", TextOf("kills"));
         Assert.Empty(Errors());
     }
 

@@ -4,6 +4,7 @@ using System.Collections;
 public class foodPermanent : PhotonSyncedBehaviour {
 public GameObject prefabPuff;
 void Start () {
+		if(!photonView.isMine) return;
 		transform.position = new Vector3(transform.position.x, transform.position.y + 2, transform.position.z);
 		
 		

@@ -24,8 +24,8 @@ public class fuego : PhotonSyncedBehaviour {
 			if (!other.gameObject.GetComponent<player>().invincible && other.gameObject.GetComponent<player>().animalType != 2) {
 				if (other.gameObject.GetComponent<player>().countGrow == 0)  {
 					other.gameObject.GetComponent<player> ().TriggerDeath(false);
-					if (transform.parent != null && transform.parent.tag == "mainPlayer(Clone)"){
-						mainPlayer player = transform.GetComponent<mainPlayer> ();
+					if (transform.parent != null && transform.parent.tag == "mainPlayer"){
+						mainPlayer player = transform.parent.GetComponent<mainPlayer> ();
 						RPCInstantiate("killMasParticle", player.photonView.viewID);
 						player.AddKill (false);						
 						}

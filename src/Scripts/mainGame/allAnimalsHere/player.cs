@@ -1331,6 +1331,7 @@ public class player : PhotonSyncedBehaviour
         amountAtomic = 0;
         amountGela = 0;
         amountEle = 0;
+        amountBoome = 0;
         speedFront = initialSpeedFront = 15;
         speedTurn = initialSpeedTurn = 60;
         fArco = false;
@@ -1348,6 +1349,7 @@ public class player : PhotonSyncedBehaviour
         pEle.GetComponent<SpriteRenderer>().enabled = false;
         pGel.GetComponent<SpriteRenderer>().enabled = false;
         pAto.GetComponent<SpriteRenderer>().enabled = false;
+        pBoo.GetComponent<SpriteRenderer>().enabled = false;
         photonView.RPC("ResetComplete", PhotonTargets.All);
 
         //Si el jugador tiene el fuego no invocable, eliminarlo
@@ -1556,7 +1558,7 @@ public class player : PhotonSyncedBehaviour
 
         if (other.gameObject.CompareTag("gelatina") || other.gameObject.CompareTag("gelatinaMain"))
         { 
-            if (!invincible && onCoolDownVeneno) { coroutineVeneno = StartCoroutine(CoolDownVeneno(other.gameObject.tag)); }
+            if (!invincible && onCoolDownVeneno) { coroutineVeneno = StartCoroutine(CoolDownVeneno(other.gameObject.tag, other.gameObject.GetPhotonView().ownerId)); }
         }
     }
 
@@ -1564,23 +1566,17 @@ public class player : PhotonSyncedBehaviour
     /// Decrease player size or kill
     /// </summary>
     /// <returns></returns>
-    private IEnumerator CoolDownVeneno(string geliTag)
+    private IEnumerator CoolDownVeneno(string geliTag, int geliOwnerId)
     {
         onCoolDownVeneno = false;
         yield return new WaitForSeconds(2);
         if (countGrow == 0)
         {
             TriggerDeath(false);
-            mainPlayer mP = mainPlayer.MyPlayer;
-            if (geliTag == "gelatinaMain" && mP.fPartidaActiva)
+            mainPlayer mP = mainPlayer.GetMainPlayerByPlayerID(geliOwnerId);
+            if (geliTag == "gelatinaMain")
             {
-                gameObjectKillMas = Instantiate(prefabKillMas, mP.transform.position, Quaternion.Euler(0, 0, 0));
-                gameObjectKillMas.transform.parent = mP.transform;
-                mP.countKills++;
-                GameObject.Find("killsIcon").GetComponent<Animation>().Play("uiKill");
-                mP.SetCountText();
-                GameObject.Find("explosionMisilSound").GetComponent<AudioSource>().Play();
-                GameObject.Find("yesSound").GetComponent<AudioSource>().PlayDelayed(1);
+                mP.AddKill(true);
             }
             ResetPlayer();
         }

@@ -12,7 +12,7 @@ public class vidaAzul : PhotonSyncedBehaviour {
         this.transform.Rotate(new Vector3(0, 80, 0) * Time.deltaTime);
     }
 	
-	protected void OnTriggerStay(Collider other)
+	protected override void OwnerTriggerEnter(Collider other)
     {
         if(other.gameObject.CompareTag("mainPlayer") || other.gameObject.CompareTag("player"))
         {
