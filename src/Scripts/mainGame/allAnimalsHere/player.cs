@@ -1573,10 +1573,9 @@ public class player : PhotonSyncedBehaviour
         if (countGrow == 0)
         {
             TriggerDeath(false);
-            mainPlayer mP = mainPlayer.GetMainPlayerByPlayerID(geliOwnerId);
             if (geliTag == "gelatinaMain")
             {
-                mP.AddKill(true);
+                mainPlayer.GetMainPlayerByPlayerID(geliOwnerId).AddKill(true);
             }
             ResetPlayer();
         }
