@@ -50,7 +50,7 @@ public class LeaderboardTests : GameTest, IDisposable
 
     static float ListBottom() { return GameObject.Find("rankListText").GetComponent<RectTransform>().offsetMin.y; }
 
-    // Job 1: the menu shows the saved scores; a round's kills beating the best make a pink new best, kept and sent.
+    // The menu shows the saved scores; a round's kills beating the best make a pink new best, kept and sent.
     [Fact]
     public void SetScoresShowsTheSavedScoresAndKeepsAndSendsANewBest()
     {
@@ -78,7 +78,7 @@ public class LeaderboardTests : GameTest, IDisposable
         Assert.Empty(Errors());
     }
 
-    // Job 2: an unknown name is added with the user ID, our own name is updated, a name another ID owns gets a number.
+    // An unknown name is added with the user ID, our own name is updated, a name another ID owns gets a number.
     [Fact]
     public void SendScoreAddsUpdatesOrRenamesByWhoOwnsTheName()
     {
@@ -109,7 +109,7 @@ public class LeaderboardTests : GameTest, IDisposable
         Assert.Empty(Errors());
     }
 
-    // Job 3: the list, best first, its height following the entries; an empty board ({"leaderboard":null}) lists nothing.
+    // The list, best first, its height following the entries; an empty board ({"leaderboard":null}) lists nothing.
     [Fact]
     public void GetScoresListsTheBoardBestFirst()
     {
@@ -130,7 +130,7 @@ public class LeaderboardTests : GameTest, IDisposable
         Assert.Empty(Errors());
     }
 
-    // Job 4: my rank is the board's index + 1 (a name with a space); a name not on the board is "Below 5000".
+    // My rank is the board's index + 1 (a name with a space); a name not on the board is "Below 5000".
     [Fact]
     public void GetMyRankShowsThePlaceOnTheBoard()
     {
@@ -146,7 +146,7 @@ public class LeaderboardTests : GameTest, IDisposable
         Assert.Empty(Errors());
     }
 
-    // Job 5: a name of 4 characters is refused; 5 characters are saved and sent.
+    // A name of 4 characters is refused; 5 characters are saved and sent.
     [Fact]
     public void SendNewNameToBoardRefusesShortNamesAndSendsLongerOnes()
     {
@@ -168,7 +168,7 @@ public class LeaderboardTests : GameTest, IDisposable
         Assert.Empty(Errors());
     }
 
-    // Job 6: with nothing listening the menu says so, a score can't be sent, and a round still plays.
+    // With nothing listening the menu says so, a score can't be sent, and a round still plays.
     [Fact]
     public void WithNoServerTheMenuSaysSoAndTheGameGoesOn()
     {
@@ -189,7 +189,7 @@ public class LeaderboardTests : GameTest, IDisposable
         Assert.Empty(Errors());
     }
 
-    // Job 7: the in-game board lists the room's players from their "name"/"kills"; Show/Hide; back in the menu it hides.
+    // The in-game board lists the room's players from their "name"/"kills"; Show/Hide; back in the menu it hides.
     [Fact]
     public void InGameBoardFollowsThePlayersAndHidesInTheMenu()
     {

@@ -1,4 +1,4 @@
-// Jobs 5-7 of issue 6 through the host's level 1: the hazards, the places and the day/night cycle.
+// Through the host's level 1: the hazards, the places and the day/night cycle.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -35,7 +35,7 @@ public class PlacesTests : GameTest
     // Dead: waiting for the next round on the menu's stage.
     static bool Dead(mainPlayer me) { return Vector3.Distance(me.transform.position, new Vector3(0, 2, 800)) < 0.5f; }
 
-    // Job 6, the places: arco, the seven balls, the signs, the novia, the inodoro, the piano and the wormholes.
+    // The places: arco, the seven balls, the signs, the novia, the inodoro, the piano and the wormholes.
     [Fact]
     public void PlacesDoWhatTheySay()
     {
@@ -147,7 +147,7 @@ public class PlacesTests : GameTest
         Assert.Empty(Errors());
     }
 
-    // Job 5, the hazards: what moves on its own, and what each does to the player and the AI animals.
+    // The hazards: what moves on its own, and what each does to the player and the AI animals.
     [Fact]
     public void HazardsHitTheAnimals()
     {
@@ -292,7 +292,7 @@ public class PlacesTests : GameTest
         Assert.Empty(Errors());
     }
 
-    // Job 7: every 150 s the master turns the time (sunset, night, day). Shortly before each turn a new round starts
+    // Every 150 s the master turns the time (sunset, night, day). Shortly before each turn a new round starts
     // (the player starves in about 80 s), to hear that time's music and read its caption.
     [Fact]
     public void DayTurnsToSunsetNightAndDayAgain()

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 3, the start: splash, name entry, the match start, a round, moving and jumping, death, the minimap, exit.
+// The start: splash, name entry, the match start, a round, moving and jumping, death, the minimap, exit.
 public class StartTests : GameTest
 {
     // Live objects of that name (GameObject.Find gives one; the others are found after hiding the first ones).

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 4, weapons, through the host's level 1. Only the AI animals a case uses stay active.
+// Weapons, through the host's level 1. Only the AI animals a case uses stay active.
 public class WeaponTests : GameTest
 {
     static readonly Vector3 Start = new Vector3(0, 0.3f, -40);
@@ -86,7 +86,7 @@ public class WeaponTests : GameTest
 
     static int Count(string tag) { return GameObject.FindGameObjectsWithTag(tag).Length; }
 
-    // Job 1: a power-up gives its weapon and count, plays the counter's icon and powerUpSound, and zeroes the others.
+    // A power-up gives its weapon and count, plays the counter's icon and powerUpSound, and zeroes the others.
     [Fact]
     public void EachPowerUpGivesItsWeaponAndClearsTheOthers()
     {
@@ -112,7 +112,7 @@ public class WeaponTests : GameTest
         Assert.Empty(Errors());
     }
 
-    // Job 2, shots that fly: nothing left, misilMain (4 s), sawMain x8 (stopped by jelly), boomerangMain (back, again),
+    // Shots that fly: nothing left, misilMain (4 s), sawMain x8 (stopped by jelly), boomerangMain (back, again),
     // misilSuperMain and atomicMain (fuego where they land). Each shot takes one off its HUD count.
     [Fact]
     public void ShotsFlyAndCountDown()
@@ -178,7 +178,7 @@ public class WeaponTests : GameTest
         Assert.Empty(Errors());
     }
 
-    // Job 2, shots that catch or stay: gelatinaMain (catches, drains every 2 s, melts at 10 s), electricFieldMain (halves,
+    // Shots that catch or stay: gelatinaMain (catches, drains every 2 s, melts at 10 s), electricFieldMain (halves,
     // then 2 s invincible), minaMain (explodes under an animal), the shield (invincible, grows to 2, then one fewer).
     [Fact]
     public void JellyFieldMineAndShield()
@@ -238,7 +238,7 @@ public class WeaponTests : GameTest
         Assert.Empty(Errors());
     }
 
-    // Job 3: the player's missile kills an AI animal at level 0 (4 food, a vida, blood and ghost; the player's kills
+    // The player's missile kills an AI animal at level 0 (4 food, a vida, blood and ghost; the player's kills
     // go up) and shrinks a bigger one; the missile is gone on the hit.
     [Fact]
     public void PlayerShotKillsALevelZeroAnimalAndShrinksABiggerOne()
@@ -273,7 +273,7 @@ public class WeaponTests : GameTest
         Assert.Empty(Errors());
     }
 
-    // Job 4: the AI animals' weapons on the player: at level 0 death with the weapon's words, else a shrink (and the
+    // The AI animals' weapons on the player: at level 0 death with the weapon's words, else a shrink (and the
     // caption); the electric field halves the level, the expanding shield pushes the player away.
     [Fact]
     public void AIWeaponsKillOrShrinkThePlayer()
@@ -386,7 +386,7 @@ public class WeaponTests : GameTest
         Assert.Empty(Errors());
     }
 
-    // Job 5: filling the second food bar puts superVomitoMain on the player and counts a golden burger; 2.5 s later it
+    // Filling the second food bar puts superVomitoMain on the player and counts a golden burger; 2.5 s later it
     // kills an animal at level 0 and pushes and shrinks a bigger one. An AI animal vomits when its 200 s are up.
     [Fact]
     public void SuperVomitFromAFullBarAndFromAnAIAnimal()
@@ -434,7 +434,7 @@ public class WeaponTests : GameTest
         Assert.Empty(Errors());
     }
 
-    // Job 6: the treeTower throws spike balls at an animal that stays near it: death at level 0, else a shrink, but not
+    // The treeTower throws spike balls at an animal that stays near it: death at level 0, else a shrink, but not
     // for a shielded animal (animalType 3); the player at level 0 reads the spike ball's words.
     [Fact]
     public void TreeTowerThrowsSpikeBalls()
