@@ -43,9 +43,7 @@ public class gallinaDinamita : PhotonSyncedBehaviour {
 		}
 		
         if (cntForJump >= 10.0F) {
-				int py;
-                py = Random.Range(1, 3);
-                switch (py) {
+                switch (Random.Range(1, 3)) {
                     case 1:{
 							Vector3 force = new Vector3 (0f, 15f, 0f);
 							gameObject.GetComponent<Rigidbody> ().AddForce (force, ForceMode.VelocityChange);
@@ -79,10 +77,8 @@ public class gallinaDinamita : PhotonSyncedBehaviour {
 				other.gameObject.GetComponent<mainPlayer>().RPCSaySomething(Random.Range(1,4));
 				}
 		 } else if(other.gameObject.CompareTag("bomba")){
-			 Vector3 vector2  = new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z);
-			 Vector3 vector4 = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-			 Vector3 vector5 = vector2 - vector4;
-			 base.GetComponent<PhotonSyncedBehaviour>().AddForce(vector5.normalized * 50f, false);				 
+			 Vector3 dir = this.transform.position - other.transform.position;
+			 base.GetComponent<PhotonSyncedBehaviour>().AddForce(dir.normalized * 50f, false);				 
 		 }
 	}
 
