@@ -41,9 +41,7 @@ public class minaExplosion : PhotonSyncedBehaviour {
                     StartCoroutine(CoolDownShrink()); 
                     other.gameObject.GetComponent<player>().animalShrinksThis(); 
                 }
-                Vector3 mineV3 = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-                Vector3 playerV3 = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-                Vector3 dir = playerV3 - mineV3;
+                Vector3 dir = other.transform.position - transform.position;
 
                 other.GetComponent<player>().AddForce(dir.normalized * 15.0f, false);
             }
@@ -62,9 +60,7 @@ public class minaExplosion : PhotonSyncedBehaviour {
                         StartCoroutine(CoolDownShrink()); 
                         other.gameObject.GetComponent<mainPlayer>().animalShrinksThis(); 
                     }
-                    Vector3 mineV3 = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-                    Vector3 playerV3 = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-                    Vector3 dir = playerV3 - mineV3;
+                    Vector3 dir = other.transform.position - transform.position;
                     
                     other.GetComponent<mainPlayer>().AddForce(dir.normalized * 15.0f, false);
 
@@ -76,9 +72,7 @@ public class minaExplosion : PhotonSyncedBehaviour {
          else if (other.gameObject.CompareTag("puerco") || other.gameObject.CompareTag("gallina") || other.gameObject.CompareTag("misil") ||
                   other.gameObject.CompareTag("saw") || other.gameObject.CompareTag("spikeBall") || other.gameObject.CompareTag("super")) {
 
-            Vector3 mineV3 = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-            Vector3 playerV3 = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-            Vector3 dir = playerV3 - mineV3;
+            Vector3 dir = other.transform.position - transform.position;
             
             other.GetComponent<PhotonSyncedBehaviour>().AddForce(dir.normalized * 25.0f, false);
         }
@@ -86,9 +80,7 @@ public class minaExplosion : PhotonSyncedBehaviour {
             if(isMain) { // solo ejecutar por mi propio player
                 GameObject.Find("foodTreeSound").GetComponent<AudioSource>().Play();
             }
-            Vector3 mineV3 = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-            Vector3 playerV3 = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-            Vector3 dir = playerV3 - mineV3;
+            Vector3 dir = other.transform.position - transform.position;
             
             other.GetComponent<PhotonSyncedBehaviour>().AddForce(dir.normalized * 5.0f, false);
         }
