@@ -96,9 +96,7 @@ public class misil : PhotonSyncedBehaviour {
             AddForce(new Vector3(0, 30, 0), false);
         }
         else if (other.gameObject.CompareTag("bomba")) {
-            Vector3 misilV3 = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-            Vector3 playerV3 = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-            Vector3 dir = misilV3 - playerV3;
+            Vector3 dir = transform.position - other.transform.position;
 
             GetComponent<PhotonSyncedBehaviour>().AddForce(dir.normalized * 50.0f, false);
         }
@@ -108,8 +106,7 @@ public class misil : PhotonSyncedBehaviour {
         // Destruir la gelatina antes de destruir el misil
         for(int i = transform.childCount - 1; i >= 0; i--) {
             if (transform.GetChild(i).tag == "gelatina" || transform.GetChild(i).tag == "gelatinaMain") { 
-                PhotonSyncedBehaviour script = transform.GetChild(i).GetComponent<PhotonSyncedBehaviour>();
-                script.RPCDetatch(); 
+                transform.GetChild(i).GetComponent<PhotonSyncedBehaviour>().RPCDetatch(); 
             }
         }
     }
