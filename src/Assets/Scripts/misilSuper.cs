@@ -92,9 +92,7 @@ public class misilSuper : PhotonSyncedBehaviour {
             }
         }
         else if (other.gameObject.CompareTag("bomba")) {
-            Vector3 misilV3 = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-            Vector3 playerV3 = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-            Vector3 dir = misilV3 - playerV3;
+            Vector3 dir = transform.position - other.transform.position;
 
             GetComponent<PhotonSyncedBehaviour>().AddForce(dir.normalized * 50.0f, false);
         }
