@@ -64,9 +64,7 @@ public class atomic : PhotonSyncedBehaviour {
         }
         else if (other.gameObject.CompareTag("bomba"))
         {
-            Vector3 myPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-            Vector3 otherPos = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-            Vector3 dir = myPos - otherPos;
+            Vector3 dir = transform.position - other.transform.position;
             GetComponent<PhotonSyncedBehaviour>().AddForce(dir.normalized * 50, false);
         }
     }
