@@ -53,9 +53,7 @@ public class atomicExplosion : PhotonSyncedBehaviour
 
                     if (other.transform.parent == null)
                     {
-                        Vector3 myPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-                        Vector3 otherPos = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-                        Vector3 dir = myPos - otherPos;
+                        Vector3 dir = transform.position - other.transform.position;
                         other.GetComponent<player>().AddForce(dir.normalized * 20, false);
 
                         if (other.transform.Find("fuego(Clone)") == null)
@@ -68,9 +66,7 @@ public class atomicExplosion : PhotonSyncedBehaviour
             }
             else if (other.transform.Find("bomba").transform.localScale.x == 1 && other.transform.parent == null)
             {
-                Vector3 myPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-                Vector3 otherPos = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-                Vector3 dir = myPos - otherPos;
+                Vector3 dir = transform.position - other.transform.position;
                 other.GetComponent<player>().AddForce(dir.normalized * 30, false);
             }
         }
@@ -97,9 +93,7 @@ public class atomicExplosion : PhotonSyncedBehaviour
 
                     if (other.transform.parent == null)
                     {
-                        Vector3 myPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-                        Vector3 otherPos = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-                        Vector3 dir = myPos - otherPos;
+                        Vector3 dir = transform.position - other.transform.position;
                         other.GetComponent<mainPlayer>().AddForce(dir.normalized * 30, false);
 
                         if (other.transform.Find("fuego(Clone)") == null)
@@ -117,9 +111,7 @@ public class atomicExplosion : PhotonSyncedBehaviour
 
                 if (other.transform.parent == null)
                 {
-                    Vector3 myPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-                    Vector3 otherPos = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-                    Vector3 dir = myPos - otherPos;
+                    Vector3 dir = transform.position - other.transform.position;
                     other.GetComponent<PhotonSyncedBehaviour>().AddForce(dir.normalized * 20, false);
                 }
             }
@@ -128,9 +120,7 @@ public class atomicExplosion : PhotonSyncedBehaviour
         else if (other.gameObject.CompareTag("puerco") || other.gameObject.CompareTag("gallina") || other.gameObject.CompareTag("misil")
             || other.gameObject.CompareTag("saw") || other.gameObject.CompareTag("spikeBall") || other.gameObject.CompareTag("super") || other.gameObject.CompareTag("aplastador") || other.gameObject.CompareTag("food1") || other.gameObject.CompareTag("food2"))
         {
-            Vector3 myPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-            Vector3 otherPos = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-            Vector3 dir = otherPos - myPos;
+            Vector3 dir = other.transform.position - transform.position;
             other.GetComponent<PhotonSyncedBehaviour>().AddForce(dir.normalized * 50, false);
 
             if (other.transform.Find("fuego(Clone)") == null)
@@ -144,9 +134,7 @@ public class atomicExplosion : PhotonSyncedBehaviour
             if(isMain)
                 GameObject.Find("foodTreeSound").GetComponent<AudioSource>().Play();
 
-            Vector3 myPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-            Vector3 otherPos = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-            Vector3 dir = otherPos - myPos;
+            Vector3 dir = other.transform.position - transform.position;
             other.GetComponent<PhotonSyncedBehaviour>().AddForce(dir.normalized * 30, false);
         }
     }
