@@ -25,14 +25,14 @@ public class fuego : PhotonSyncedBehaviour {
 				if (other.gameObject.GetComponent<player>().countGrow == 0)  {
 					other.gameObject.GetComponent<player> ().TriggerDeath(false);
 					if (transform.parent != null && transform.parent.tag == "mainPlayer"){
-						mainPlayer player = transform.parent.GetComponent<mainPlayer> ();
-						RPCInstantiate("killMasParticle", player.photonView.viewID);
-						player.AddKill (false);						
+						mainPlayer burningPlayer = transform.parent.GetComponent<mainPlayer> ();
+						RPCInstantiate("killMasParticle", burningPlayer.photonView.viewID);
+						burningPlayer.AddKill (false);						
 						}
 				} else {
 					other.gameObject.GetComponent<player> ().animalShrinksThis ();
 				}
-				Instantiate(prefabExplosionMisil, new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation);
+				Instantiate(prefabExplosionMisil, transform.position, transform.rotation);
 			}
 		} else if (other.gameObject.CompareTag("mainPlayer")) {
 			if (!other.gameObject.GetComponent<mainPlayer>().invincible && other.gameObject.GetComponent<mainPlayer>().animalType != 2) {
