@@ -49,11 +49,11 @@ private void MakeVisible()
 	
 	[PunRPC]  
 	public void Puff () {
-		Instantiate(prefabPuff, new Vector3(transform.position.x,transform.position.y,transform.position.z), transform.rotation);
+		Instantiate(prefabPuff, transform.position, transform.rotation);
 	}
 	
 	IEnumerator DestroymeNow() {
 		yield return new WaitForSeconds(3);		
-		Instantiate(prefabPuff, new Vector3(transform.position.x,transform.position.y,transform.position.z), transform.rotation);
+		Instantiate(prefabPuff, transform.position, transform.rotation);
 	}
 }
