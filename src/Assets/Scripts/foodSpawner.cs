@@ -52,8 +52,7 @@ public Transform prefabFood42;
 	
 		void CreateFood () {
 		for (int i=0; i < 3; i++){
-		int y = Random.Range(1, 43);
-		switch (y) {
+		switch (Random.Range(1, 43)) {
     		case 1:
     		Instantiate(prefabFood1, new Vector3(transform.position.x - Random.Range(-3f,3f),transform.position.y, transform.position.z - Random.Range(-3f,3f)), transform.rotation);
         	break;
