@@ -85,8 +85,7 @@ public class leaderboardMenu : MonoBehaviour
     {
         if (PlayerPrefs.GetString("myName") == string.Empty)
         {
-            int rN = Random.Range(0, 9000);
-            PlayerPrefs.SetString("myName", "YOLER" + rN);
+            PlayerPrefs.SetString("myName", "YOLER" + Random.Range(0, 9000));
         }
 
         placeholderText.text = PlayerPrefs.GetString("myName");
@@ -103,9 +102,7 @@ public class leaderboardMenu : MonoBehaviour
         yield return wwwA;
         if (wwwA.error == null)
         {
-            string tempWwwA = wwwA.text;
-
-            string[] fetchedDataString = tempWwwA.Split(new string[] { "|" }, System.StringSplitOptions.None);
+            string[] fetchedDataString = wwwA.text.Split(new string[] { "|" }, System.StringSplitOptions.None);
 
             if (fetchedDataString[0] == string.Empty)
             {
@@ -121,9 +118,9 @@ public class leaderboardMenu : MonoBehaviour
                 {
                     nameListText.text = "We couldn't send your score:( Check your internet connection or try not using weird characters in your Name";
                     GameObject.Find("emptySound").GetComponent<AudioSource>().Play();
-                    RectTransform r = GameObject.Find("rankListText").GetComponent<RectTransform>();
-                    r.offsetMin = new Vector2(r.offsetMin.x, 200);
-                    r.offsetMax = new Vector2(r.offsetMax.x, 0);
+                    RectTransform rankListRect = GameObject.Find("rankListText").GetComponent<RectTransform>();
+                    rankListRect.offsetMin = new Vector2(rankListRect.offsetMin.x, 200);
+                    rankListRect.offsetMax = new Vector2(rankListRect.offsetMax.x, 0);
 
 
                 }
@@ -145,9 +142,9 @@ public class leaderboardMenu : MonoBehaviour
                     {
                         nameListText.text = "We couldn't send your score:( Check your internet connection or try not using weird characters in your Name";
                         GameObject.Find("emptySound").GetComponent<AudioSource>().Play();
-                        RectTransform r = GameObject.Find("rankListText").GetComponent<RectTransform>();
-                        r.offsetMin = new Vector2(r.offsetMin.x, 200);
-                        r.offsetMax = new Vector2(r.offsetMax.x, 0);
+                        RectTransform rankListRect = GameObject.Find("rankListText").GetComponent<RectTransform>();
+                        rankListRect.offsetMin = new Vector2(rankListRect.offsetMin.x, 200);
+                        rankListRect.offsetMax = new Vector2(rankListRect.offsetMax.x, 0);
 
                     }
 
@@ -155,8 +152,7 @@ public class leaderboardMenu : MonoBehaviour
 
                 else
                 {
-                    int rN = Random.Range(0, 9000);
-                    myCurrentName = myCurrentName + rN.ToString();
+                    myCurrentName = myCurrentName + Random.Range(0, 9000).ToString();
                     PlayerPrefs.SetString("myName", myCurrentName);
                     placeholderText.text = myCurrentName;
                     inputText.text = myCurrentName;
@@ -175,9 +171,9 @@ public class leaderboardMenu : MonoBehaviour
                     {
                         nameListText.text = "We couldn't send your score:( Check your internet connection or try not using weird characters in your Name";
                         GameObject.Find("emptySound").GetComponent<AudioSource>().Play();
-                        RectTransform r = GameObject.Find("rankListText").GetComponent<RectTransform>();
-                        r.offsetMin = new Vector2(r.offsetMin.x, 200);
-                        r.offsetMax = new Vector2(r.offsetMax.x, 0);
+                        RectTransform rankListRect = GameObject.Find("rankListText").GetComponent<RectTransform>();
+                        rankListRect.offsetMin = new Vector2(rankListRect.offsetMin.x, 200);
+                        rankListRect.offsetMax = new Vector2(rankListRect.offsetMax.x, 0);
                     }
 
                 }
@@ -189,9 +185,9 @@ public class leaderboardMenu : MonoBehaviour
         {
             nameListText.text = "We couldn't send your score:( Check your internet connection or try not using weird characters in your Name";
             GameObject.Find("emptySound").GetComponent<AudioSource>().Play();
-            RectTransform r = GameObject.Find("rankListText").GetComponent<RectTransform>();
-            r.offsetMin = new Vector2(r.offsetMin.x, 200);
-            r.offsetMax = new Vector2(r.offsetMax.x, 0);
+            RectTransform rankListRect = GameObject.Find("rankListText").GetComponent<RectTransform>();
+            rankListRect.offsetMin = new Vector2(rankListRect.offsetMin.x, 200);
+            rankListRect.offsetMax = new Vector2(rankListRect.offsetMax.x, 0);
         }
     }
 
@@ -209,9 +205,9 @@ public class leaderboardMenu : MonoBehaviour
             rankListText.text = string.Empty;
             killsListText.text = string.Empty;
             nameListText.text = "Killed by short name :(";
-            RectTransform r = GameObject.Find("rankListText").GetComponent<RectTransform>();
-            r.offsetMin = new Vector2(r.offsetMin.x, 200);
-            r.offsetMax = new Vector2(r.offsetMax.x, 0);
+            RectTransform rankListRect = GameObject.Find("rankListText").GetComponent<RectTransform>();
+            rankListRect.offsetMin = new Vector2(rankListRect.offsetMin.x, 200);
+            rankListRect.offsetMax = new Vector2(rankListRect.offsetMax.x, 0);
         }
     }
 
@@ -229,9 +225,9 @@ public class leaderboardMenu : MonoBehaviour
             string tempNameList = string.Empty;
             string tempKillsList = string.Empty;
 
-            RectTransform r = GameObject.Find("rankListText").GetComponent<RectTransform>();
-            r.offsetMin = new Vector2(r.offsetMin.x, 230 - (30 * dataOnline["dreamlo"]["leaderboard"]["entry"].Count));
-            r.offsetMax = new Vector2(r.offsetMax.x, 0);
+            RectTransform rankListRect = GameObject.Find("rankListText").GetComponent<RectTransform>();
+            rankListRect.offsetMin = new Vector2(rankListRect.offsetMin.x, 230 - (30 * dataOnline["dreamlo"]["leaderboard"]["entry"].Count));
+            rankListRect.offsetMax = new Vector2(rankListRect.offsetMax.x, 0);
 
             for (int x = 0; x < dataOnline["dreamlo"]["leaderboard"]["entry"].Count; x++)
             {
@@ -281,8 +277,8 @@ public class leaderboardMenu : MonoBehaviour
             else
             {
                 string[] ftempWwwA = tempWwwA.Split(new string[] { "|" }, System.StringSplitOptions.None);
-                int g = int.Parse(ftempWwwA[5]) + 1;
-                rankText.text = "My Global Rank:" + g.ToString();
+                int globalRank = int.Parse(ftempWwwA[5]) + 1;
+                rankText.text = "My Global Rank:" + globalRank.ToString();
             }
 
 
