@@ -12,7 +12,7 @@ public class gelatina : PhotonSyncedBehaviour
         if (!this.photonView.isMine)
             return;
         this.rb = this.gameObject.GetComponent<Rigidbody>();
-        this.rb.AddTorque(new Vector3((float) Random.Range(-50, 50), (float) Random.Range(-50, 50), (float) Random.Range(-50, 50)));
+        this.rb.AddTorque(new Vector3(Random.Range(-50, 50), Random.Range(-50, 50), Random.Range(-50, 50)));
         this.StartCoroutine(this.DerretirYield(10f));
         this.StartCoroutine(this.SetToTrigger(0.5f));
     }
@@ -98,10 +98,8 @@ public class gelatina : PhotonSyncedBehaviour
         }
         else if (other.gameObject.CompareTag("bomba"))
         {
-            Vector3 vector3_1 = new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z);
-            Vector3 lhs = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-            Vector3 vector3_2 = vector3_1 - lhs;
-            this.GetComponent<PhotonSyncedBehaviour>().AddForce(vector3_2.normalized * 50f, false);
+            Vector3 away = this.transform.position - other.transform.position;
+            this.GetComponent<PhotonSyncedBehaviour>().AddForce(away.normalized * 50f, false);
         }
     }
 
@@ -173,7 +171,7 @@ public class gelatina : PhotonSyncedBehaviour
         for (int index = this.transform.childCount - 1; index >= 0; --index)
         {
             if (this.transform.GetChild(index).tag == "player" || this.transform.GetChild(index).tag == "mainPlayer")
-                this.transform.GetChild(index).transform.parent = (Transform) null;
+                this.transform.GetChild(index).transform.parent = null;
         }
     }
 
