@@ -8,51 +8,51 @@ public class goldenBurgerPermanent : PhotonSyncedBehaviour
 
     private void Start()
     {
-        this.cntForChangeDire = (float) Random.Range(0, 5);
+        this.cntForChangeDire = Random.Range(0, 5);
     }
 
     protected override void OwnerUpdate()
     {
         this.cntForChangeDire += Time.deltaTime;
-        if ((double) this.cntForChangeDire < 5.0)
+        if (this.cntForChangeDire < 5.0)
             return;
         this.ChangeDirection();
-        this.cntForChangeDire = (float) Random.Range(0, 5);
+        this.cntForChangeDire = Random.Range(0, 5);
     }
 
     private void CheckIfOut()
     {
-        if ((double) this.transform.localPosition.x > (double) this.radius)
+        if (this.transform.localPosition.x > this.radius)
         {
             this.GetComponent<Rigidbody>().velocity = Vector3.zero;
             this.transform.localEulerAngles = new Vector3(0.0f, 0.0f, 0.0f);
             this.GetComponent<Rigidbody>().AddForce(-this.transform.right * this.speed, ForceMode.VelocityChange);
         }
-        else if ((double) this.transform.localPosition.x < -(double) this.radius)
+        else if (this.transform.localPosition.x < -this.radius)
         {
             this.GetComponent<Rigidbody>().velocity = Vector3.zero;
             this.transform.localEulerAngles = new Vector3(0.0f, 0.0f, 0.0f);
             this.GetComponent<Rigidbody>().AddForce(this.transform.right * this.speed, ForceMode.VelocityChange);
         }
-        if ((double) this.transform.localPosition.z > (double) this.radius)
+        if (this.transform.localPosition.z > this.radius)
         {
             this.GetComponent<Rigidbody>().velocity = Vector3.zero;
             this.transform.localEulerAngles = new Vector3(0.0f, 0.0f, 0.0f);
             this.GetComponent<Rigidbody>().AddForce(-this.transform.forward * this.speed, ForceMode.VelocityChange);
         }
-        else if ((double) this.transform.localPosition.z < -(double) this.radius)
+        else if (this.transform.localPosition.z < -this.radius)
         {
             this.GetComponent<Rigidbody>().velocity = Vector3.zero;
             this.transform.localEulerAngles = new Vector3(0.0f, 0.0f, 0.0f);
             this.GetComponent<Rigidbody>().AddForce(this.transform.forward * this.speed, ForceMode.VelocityChange);
         }
-        if ((double) this.transform.localPosition.y > (double) this.radius)
+        if (this.transform.localPosition.y > this.radius)
         {
             this.GetComponent<Rigidbody>().velocity = Vector3.zero;
             this.transform.localEulerAngles = new Vector3(0.0f, 0.0f, 0.0f);
             this.GetComponent<Rigidbody>().AddForce(-this.transform.up * this.speed, ForceMode.VelocityChange);
         }
-        else if ((double) this.transform.localPosition.y < (double) this.radius / 3.0)
+        else if (this.transform.localPosition.y < this.radius / 3.0)
         {
             this.GetComponent<Rigidbody>().velocity = Vector3.zero;
             this.transform.localEulerAngles = new Vector3(0.0f, 0.0f, 0.0f);
@@ -62,7 +62,7 @@ public class goldenBurgerPermanent : PhotonSyncedBehaviour
 
     private void ChangeDirection()
     {
-        this.transform.Rotate(new Vector3((float) Random.Range(0, 360), (float) Random.Range(0, 360), 0.0f));
+        this.transform.Rotate(new Vector3(Random.Range(0, 360), Random.Range(0, 360), 0.0f));
         this.GetComponent<Rigidbody>().AddForce(this.transform.forward * this.speed, ForceMode.VelocityChange);
         this.CheckIfOut();
     }
