@@ -11,7 +11,7 @@ public class hole : PhotonSyncedBehaviour
             switch (Random.Range(1, 3))
             {
                 case 1:
-                    Object.Instantiate<GameObject>(this.prefabBlackParticles, new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z), this.transform.rotation);
+                    Object.Instantiate<GameObject>(this.prefabBlackParticles, other.transform.position, this.transform.rotation);
                     other.gameObject.GetComponent<mainPlayer>().TriggerDeath("Lost inside a black hole :(", false, false, true);
                     break;
                 case 2:
@@ -25,13 +25,13 @@ public class hole : PhotonSyncedBehaviour
         }
         else if (other.gameObject.CompareTag("player"))
         {
-            Object.Instantiate<GameObject>(this.prefabBlackParticles, new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z), this.transform.rotation);
+            Object.Instantiate<GameObject>(this.prefabBlackParticles, other.transform.position, this.transform.rotation);
             other.gameObject.GetComponent<player>().ResetPlayer();
         }
         else if (other.gameObject.CompareTag("gallina") || other.gameObject.CompareTag("puerco") || (other.gameObject.CompareTag("super") || other.gameObject.CompareTag("mina")) || (other.gameObject.CompareTag("saw") || other.gameObject.CompareTag("misil")))
         {
-            Object.Instantiate<GameObject>(this.prefabBlackParticles, new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z), this.transform.rotation);
-            other.transform.position = new Vector3((float) Random.Range(-80, 80), 400f, (float) Random.Range(-80, 80));
+            Object.Instantiate<GameObject>(this.prefabBlackParticles, other.transform.position, this.transform.rotation);
+            other.transform.position = new Vector3(Random.Range(-80, 80), 400f, Random.Range(-80, 80));
         }
         else
         {
