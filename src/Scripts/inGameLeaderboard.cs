@@ -38,28 +38,26 @@ public class inGameLeaderboard : Photon.MonoBehaviour
     {
         this.NamesText.text = string.Empty;
         this.KillsText.text = string.Empty;
-        var source = PhotonNetwork.playerList.
+        var ranked = PhotonNetwork.playerList.
                          Where<PhotonPlayer>(p => p.CustomProperties.ContainsKey("kills") && p.CustomProperties.ContainsKey("name")).
                          OrderByDescending<PhotonPlayer, int>(p => (int)p.CustomProperties["kills"]);
-        foreach (var photonPlayer in (IEnumerable<PhotonPlayer>)source)
+        foreach (var photonPlayer in ranked)
         {
-            var text1 = this.NamesText;
-            text1.text = text1.text + (object)photonPlayer.CustomProperties[(object)"name"] + "\n";
-            var text2 = this.KillsText;
-            text2.text = text2.text + (object)photonPlayer.CustomProperties[(object)"kills"] + "\n";
+            this.NamesText.text += photonPlayer.CustomProperties["name"] + "\n";
+            this.KillsText.text += photonPlayer.CustomProperties["kills"] + "\n";
         }
-        if (PhotonNetwork.offlineMode || source.Count<PhotonPlayer>() <= 0)
+        if (PhotonNetwork.offlineMode || ranked.Count<PhotonPlayer>() <= 0)
             return;
-        var photonPlayer1 = source.First<PhotonPlayer>();
-        var num = (int)photonPlayer1.CustomProperties[(object)"kills"];
-        var str = photonPlayer1.CustomProperties[(object)"name"].ToString();
-        if (this.currentBestScore >= num)
+        var best = ranked.First<PhotonPlayer>();
+        var bestKills = (int)best.CustomProperties["kills"];
+        var bestName = best.CustomProperties["name"].ToString();
+        if (this.currentBestScore >= bestKills)
             return;
-        this.currentBestScore = num;
+        this.currentBestScore = bestKills;
         this.BestKillsText.text = this.currentBestScore.ToString();
-        if (this.currentBestName == str)
+        if (this.currentBestName == bestName)
             return;
-        this.currentBestName = str;
+        this.currentBestName = bestName;
         this.BestNameText.text = this.currentBestName;
         if (!(this.currentBestName == mainPlayer.MyPlayer.playerName))
             return;
