@@ -71,10 +71,8 @@ public class superVomito : PhotonSyncedBehaviour {
                             GameObject.Find("explosionMisilSound").GetComponent<AudioSource>().Play();
                         }
                     }
-                    Vector3 myhit = new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z);
-                    Vector3 otherhit = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-                    Vector3 x = otherhit - myhit;
-                    other.GetComponent<PhotonSyncedBehaviour>().AddForce(x.normalized * 15f);
+                    Vector3 away = other.transform.position - this.transform.position;
+                    other.GetComponent<PhotonSyncedBehaviour>().AddForce(away.normalized * 15f);
                 }
             }
             else if (other.gameObject.CompareTag("mainPlayer"))
@@ -100,20 +98,16 @@ public class superVomito : PhotonSyncedBehaviour {
                                 GameObject.Find("explosionMisilSound").GetComponent<AudioSource>().Play();
                             }
                         }
-                        Vector3 myhit = new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z);
-                        Vector3 otherhit = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-                        Vector3 x = otherhit - myhit;
-                        other.GetComponent<PhotonSyncedBehaviour>().AddForce(x.normalized * 15f);
+                        Vector3 away = other.transform.position - this.transform.position;
+                        other.GetComponent<PhotonSyncedBehaviour>().AddForce(away.normalized * 15f);
                         other.gameObject.GetComponent<mainPlayer>().RPCShowCaption("Rainbow puke everywhere!", 5);
                     }
                 }
             }
             else if (other.gameObject.CompareTag("puerco") || other.gameObject.CompareTag("gallina") || other.gameObject.CompareTag("misil") || other.gameObject.CompareTag("saw") || other.gameObject.CompareTag("spikeBall")|| other.gameObject.CompareTag("super"))
             {
-                Vector3 myhit = new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z);
-                Vector3 otherhit = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-                Vector3 x = otherhit - myhit;
-                other.GetComponent<PhotonSyncedBehaviour>().AddForce(x.normalized * 50f);
+                Vector3 away = other.transform.position - this.transform.position;
+                other.GetComponent<PhotonSyncedBehaviour>().AddForce(away.normalized * 50f);
             }
             else if (other.gameObject.CompareTag("gelatina"))
             {
@@ -125,10 +119,8 @@ public class superVomito : PhotonSyncedBehaviour {
             }
             else if (other.gameObject.CompareTag("vacaTL"))
             {
-                Vector3 myhit = new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z);
-                Vector3 otherhit = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-                Vector3 x = otherhit - myhit;
-                other.GetComponent<PhotonSyncedBehaviour>().AddForce(x.normalized * 10f);
+                Vector3 away = other.transform.position - this.transform.position;
+                other.GetComponent<PhotonSyncedBehaviour>().AddForce(away.normalized * 10f);
                 if (isMain)
                 {
                     GameObject.Find("foodTreeSound").GetComponent<AudioSource>().Play();
