@@ -18,7 +18,7 @@ public class treeTower : PhotonSyncedBehaviour {
             if (!onCoolDownSpike)
             {
                 StartCoroutine(CoolDownSpikeBall());
-                gameObjectSpikeBall = (GameObject)PhotonNetwork.Instantiate("spikeBall", new Vector3(this.transform.position.x, this.transform.position.y + 5, this.transform.position.z), Quaternion.Euler(Random.Range(0, 180), Random.Range(0, 180), Random.Range(0, 360)), 0);
+                gameObjectSpikeBall = PhotonNetwork.Instantiate("spikeBall", new Vector3(this.transform.position.x, this.transform.position.y + 5, this.transform.position.z), Quaternion.Euler(Random.Range(0, 180), Random.Range(0, 180), Random.Range(0, 360)), 0);
                 Vector3 force = new Vector3(other.transform.position.x - this.transform.position.x, other.transform.position.y - this.transform.position.y, other.transform.position.z - this.transform.position.z) * 80f;
                 force.Normalize();
                 gameObjectSpikeBall.GetComponent<Rigidbody>().AddForce(force * 40, ForceMode.Impulse);
@@ -28,7 +28,7 @@ public class treeTower : PhotonSyncedBehaviour {
             if (!onCoolDownSpike)
             {
                 StartCoroutine(CoolDownSpikeBall());
-                gameObjectSpikeBall = (GameObject)PhotonNetwork.Instantiate("spikeBall", new Vector3(this.transform.position.x, this.transform.position.y + 5, this.transform.position.z), Quaternion.Euler(Random.Range(0, 180), Random.Range(0, 180), Random.Range(0, 360)), 0);
+                gameObjectSpikeBall = PhotonNetwork.Instantiate("spikeBall", new Vector3(this.transform.position.x, this.transform.position.y + 5, this.transform.position.z), Quaternion.Euler(Random.Range(0, 180), Random.Range(0, 180), Random.Range(0, 360)), 0);
                 Vector3 force = new Vector3(other.transform.position.x - gameObjectSpikeBall.transform.position.x, other.transform.position.y + 3 - gameObjectSpikeBall.transform.position.y, other.transform.position.z - gameObjectSpikeBall.transform.position.z);
                 force.Normalize();
                 gameObjectSpikeBall.GetComponent<Rigidbody>().AddForce(force * 40, ForceMode.Impulse);
