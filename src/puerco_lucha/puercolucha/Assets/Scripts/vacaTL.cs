@@ -55,7 +55,7 @@ public class vacaTL : PhotonSyncedBehaviour {
 
         if(cntForJump >= 20)
         {
-            int randInt = (int)Random.Range(1, 3);
+            int randInt = Random.Range(1, 3);
             if (randInt == 1)
             {
                 Vector3 tempJump = new Vector3(0, 10, 0);
@@ -123,7 +123,7 @@ public class vacaTL : PhotonSyncedBehaviour {
 
         } else
         {
-            gameObjectMensaje = (GameObject)Instantiate(prefabMensaje, new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation);
+            gameObjectMensaje = Instantiate(prefabMensaje, transform.position, transform.rotation);
             gameObjectMensaje.transform.parent = this.gameObject.transform;
             gameObjectMensaje.transform.localPosition = new Vector3(-1, 3.5f, 0);
             gameObjectMensaje.transform.rotation = Quaternion.Euler(gameObjectMensaje.transform.rotation.x, this.transform.localEulerAngles.y + 180, gameObjectMensaje.transform.rotation.z);
@@ -153,9 +153,9 @@ public class vacaTL : PhotonSyncedBehaviour {
 	[PunRPC]
 	public void RPCExplotarVaca()
 	{
-		GameObject tempSangreRoja = (GameObject)Instantiate (prefabSangreRoja, this.transform.position, Quaternion.Euler (-90, 0, 0));
-		GameObject tempGuts = (GameObject)Instantiate (prefabGuts, this.transform.position, Quaternion.Euler (-90, 0, 0));
-		GameObject tempFantasma = (GameObject)Instantiate (prefabFantasma, this.transform.position, Quaternion.Euler (0, 0, 0));
+		GameObject tempSangreRoja = Instantiate (prefabSangreRoja, this.transform.position, Quaternion.Euler (-90, 0, 0));
+		GameObject tempGuts = Instantiate (prefabGuts, this.transform.position, Quaternion.Euler (-90, 0, 0));
+		GameObject tempFantasma = Instantiate (prefabFantasma, this.transform.position, Quaternion.Euler (0, 0, 0));
 		if (PhotonNetwork.isMasterClient) {
 			PhotonNetwork.InstantiateSceneObject ("vidaSpawner", this.transform.position, Quaternion.Euler (0, 0, 0), 0, null);
 			for (int i = 0; i < 10; i++) {
