@@ -34,6 +34,6 @@ public class vida : PhotonSyncedBehaviour {
 	[PunRPC]
 	public void Puff ()
 	{
-		Instantiate(prefabPuff, new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation);
+		Instantiate(prefabPuff, transform.position, transform.rotation);
 	}
 }
