@@ -35,6 +35,6 @@ public class vidaAzul : PhotonSyncedBehaviour {
 	[PunRPC]
 	public void Puff()
 	{
-		Instantiate(prefabPuff, new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation);
+		Instantiate(prefabPuff, transform.position, transform.rotation);
 	}
 }
