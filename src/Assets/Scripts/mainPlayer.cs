@@ -608,11 +608,11 @@ public class mainPlayer : PhotonSyncedBehaviour
 
                 if (foodBar1.localPosition.x > -foodBar1.rect.width / 2)
                 {
-                    imgFoodBar1.color = new Color32((byte)MapValues(currentFood, maxFood1 / 2, maxFood1, 255, 0), (byte)255, (byte)100, (byte)255);
+                    imgFoodBar1.color = new Color32((byte)MapValues(currentFood, maxFood1 / 2, maxFood1, 255, 0), 255, 100, 255);
                 }
                 else
                 {
-                    imgFoodBar1.color = new Color32((byte)255, (byte)MapValues(currentFood, 0, maxFood1 / 2, 0, 255), (byte)100, (byte)255);
+                    imgFoodBar1.color = new Color32(255, (byte)MapValues(currentFood, 0, maxFood1 / 2, 0, 255), 100, 255);
                 }
             }
             else
@@ -624,11 +624,11 @@ public class mainPlayer : PhotonSyncedBehaviour
 
                     if (foodBar2.localPosition.x > -foodBar2.rect.width / 2)
                     {
-                        imgFoodBar2.color = new Color32((byte)0, (byte)MapValues(currentFood - foodBar2.rect.width, maxFood1 / 2, maxFood1, 255, 0), (byte)250, (byte)255);
+                        imgFoodBar2.color = new Color32(0, (byte)MapValues(currentFood - foodBar2.rect.width, maxFood1 / 2, maxFood1, 255, 0), 250, 255);
                     }
                     else
                     {
-                        imgFoodBar2.color = new Color32((byte)0, (byte)200, (byte)MapValues(currentFood - foodBar2.rect.width, 0, maxFood1 / 2, 0, 255), (byte)255);
+                        imgFoodBar2.color = new Color32(0, 200, (byte)MapValues(currentFood - foodBar2.rect.width, 0, maxFood1 / 2, 0, 255), 255);
                     }
                 }
 
@@ -796,7 +796,7 @@ public class mainPlayer : PhotonSyncedBehaviour
     [PunRPC]
     public void DoEstrellitas()
     {
-        gEstrellitas = (GameObject)Instantiate(prefabEstrellitas, transform.position + new Vector3(0, 3 * transform.localScale.x, 0), Quaternion.Euler(0, Random.Range(0, 360), 0));
+        gEstrellitas = Instantiate(prefabEstrellitas, transform.position + new Vector3(0, 3 * transform.localScale.x, 0), Quaternion.Euler(0, Random.Range(0, 360), 0));
         gEstrellitas.transform.localScale = gEstrellitas.transform.localScale * transform.localScale.x;
         gEstrellitas.transform.parent = transform;
     }
@@ -1228,7 +1228,7 @@ public class mainPlayer : PhotonSyncedBehaviour
 
         if (countGrow < maxGrow)
         {
-            gameObjectCorazonMas = (GameObject)Instantiate(prefabCorazonMas, transform.position, Quaternion.Euler(0, 0, 0));
+            gameObjectCorazonMas = Instantiate(prefabCorazonMas, transform.position, Quaternion.Euler(0, 0, 0));
             gameObjectCorazonMas.transform.parent = transform;
             animalGrows();
             GameObject.Find("masSound").GetComponent<AudioSource>().Play();
@@ -1248,7 +1248,7 @@ public class mainPlayer : PhotonSyncedBehaviour
 
         if (countGrow < maxGrow)
         {
-            gameObjectCorazonMas = (GameObject)Instantiate(prefabCorazonMas, transform.position, Quaternion.Euler(0, 0, 0));
+            gameObjectCorazonMas = Instantiate(prefabCorazonMas, transform.position, Quaternion.Euler(0, 0, 0));
             gameObjectCorazonMas.transform.parent = transform;
             animalGrows();
             GameObject.Find("masSound").GetComponent<AudioSource>().Play();
@@ -1958,7 +1958,7 @@ public class mainPlayer : PhotonSyncedBehaviour
             Destroy(child.gameObject);
         }
 
-        gCurrentAnimalRig = (GameObject)Instantiate(gTem, this.transform.position, transform.Find("mesh").transform.rotation);
+        gCurrentAnimalRig = Instantiate(gTem, this.transform.position, transform.Find("mesh").transform.rotation);
         gCurrentAnimalRig.transform.parent = rigAnimations.transform;
         gCurrentAnimalRig.transform.localScale = new Vector3(1, 1, 1);
         gCurrentAnimalRig.transform.localPosition = Vector3.zero;
@@ -3044,7 +3044,7 @@ public class mainPlayer : PhotonSyncedBehaviour
                     foodBar2.localPosition = new Vector3(0, 0);
                     currentFood = foodBar1.rect.width * 2;
                     fSuperVomito = true;
-                    imgFoodBar2.color = new Color32((byte)0, (byte)0, (byte)255, (byte)255);
+                    imgFoodBar2.color = new Color32(0, 0, 255, 255);
                     StartCoroutine(SuperVomitoReset(7f));
                     gameObjectSuperVomito = PhotonNetwork.Instantiate("superVomitoMain", transform.position, Quaternion.Euler(0, 0, 0), 0);
                     DoGoldenBurger();
@@ -3412,7 +3412,7 @@ public class mainPlayer : PhotonSyncedBehaviour
 
 		//use Instantiate to create a new object from the prefab
 		//because we need a new one each time we show your dialogue
-		gameObjectMensaje = (GameObject)Instantiate(prefabMensaje, new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation);
+		gameObjectMensaje = Instantiate(prefabMensaje, new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation);
 		gameObjectMensaje.transform.parent = transform;
 		gameObjectMensaje.transform.localPosition = new Vector3(1.5f, 2.5f, 0.0f);
 		gameObjectMensaje.transform.localScale = new Vector3(3, 3, 3);
@@ -3754,7 +3754,7 @@ public class mainPlayer : PhotonSyncedBehaviour
     [PunRPC]
     public void DoGhost()
     {
-        GameObject gameObjectFantasma = (GameObject)Instantiate(prefabFantasma, transform.position, Quaternion.Euler(0, 0, 0));
+        GameObject gameObjectFantasma = Instantiate(prefabFantasma, transform.position, Quaternion.Euler(0, 0, 0));
         if (countGrow >= 15 && countGrow < 30)
         {
             gameObjectFantasma.GetComponent<ParticleSystem>().startSize = 6;
