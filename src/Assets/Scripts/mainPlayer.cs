@@ -992,8 +992,7 @@ public class mainPlayer : PhotonSyncedBehaviour
                 StartCoroutine(CoolDownMisil());
 
                 gameObjectMisil = PhotonNetwork.Instantiate("misilMain", new Vector3(transform.position.x, transform.position.y + transform.localScale.y + 2, transform.position.z), transform.rotation, 0);
-                var vecForAndar = new Vector3 (0, 1, 43);
-                gameObjectMisil.GetComponent<Rigidbody>().AddRelativeForce(vecForAndar, ForceMode.Impulse);
+                gameObjectMisil.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(0, 1, 43), ForceMode.Impulse);
 
                 amountMisil--;
                 misilText.text = "x" + amountMisil.ToString();
@@ -1008,8 +1007,7 @@ public class mainPlayer : PhotonSyncedBehaviour
                 StartCoroutine(CoolDownGela());
 
                 gameObjectGela = PhotonNetwork.Instantiate("gelatinaMain", new Vector3(transform.position.x, transform.position.y + 2 + 1.5f * transform.localScale.y, transform.position.z), transform.rotation, 0);
-                var vecForAndar = new Vector3(0, 4, 45);
-                gameObjectGela.GetComponent<Rigidbody>().AddRelativeForce(vecForAndar, ForceMode.Impulse);
+                gameObjectGela.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(0, 4, 45), ForceMode.Impulse);
 
                 amountGela--;
                 gelaText.text = "x" + amountGela.ToString();
@@ -1023,7 +1021,7 @@ public class mainPlayer : PhotonSyncedBehaviour
             {
                 StartCoroutine(CoolDownEle());
 
-                gameObjectEle = PhotonNetwork.Instantiate("electricFieldMain", new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation, 0);
+                gameObjectEle = PhotonNetwork.Instantiate("electricFieldMain", transform.position, transform.rotation, 0);
                 gameObjectEle.transform.parent = transform;
 
                 amountEle--;
@@ -1039,8 +1037,7 @@ public class mainPlayer : PhotonSyncedBehaviour
                 StartCoroutine(CoolDownAtomic());
 
                 gameObjectAtomic = PhotonNetwork.Instantiate("atomicMain", new Vector3(transform.position.x, transform.position.y + 1 + 1.5f * transform.localScale.y, transform.position.z), transform.rotation, 0);
-                var vecForAndar = new Vector3(0, 35, 16);
-                gameObjectAtomic.GetComponent<Rigidbody>().AddRelativeForce(vecForAndar, ForceMode.Impulse);
+                gameObjectAtomic.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(0, 35, 16), ForceMode.Impulse);
 
                 amountAtomic--;
                 atomicText.text = "x" + amountAtomic.ToString();
@@ -1055,8 +1052,7 @@ public class mainPlayer : PhotonSyncedBehaviour
                 StartCoroutine(CoolDownMina());
 
                 gameObjectMina = PhotonNetwork.Instantiate("minaMain", new Vector3(transform.position.x, transform.position.y + 1 + 1.5f * transform.localScale.y, transform.position.z), transform.rotation, 0);
-                var vecForAndar = new Vector3(0, 0, -4);
-                gameObjectMina.GetComponent<Rigidbody>().AddRelativeForce(vecForAndar, ForceMode.Impulse);
+                gameObjectMina.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(0, 0, -4), ForceMode.Impulse);
 
                 amountMina--;
                 minaText.text = "x" + amountMina.ToString();
@@ -1072,10 +1068,8 @@ public class mainPlayer : PhotonSyncedBehaviour
                 StartCoroutine(CoolDownSuper());
                 ((mainPlayer)GetComponent(typeof(mainPlayer))).InitMakeMeMortal(0.5f);
 
-                Vector3 superPos = new Vector3(transform.position.x, transform.position.y + 4 + 1.5f * transform.localScale.x, transform.position.z);
-                gameObjectSuper = PhotonNetwork.Instantiate("misilSuperMain", superPos, transform.rotation, 0);
-                var vecForAndar = new Vector3(0, 0, 50);
-                gameObjectSuper.GetComponent<Rigidbody>().AddRelativeForce(vecForAndar, ForceMode.Impulse);
+                gameObjectSuper = PhotonNetwork.Instantiate("misilSuperMain", new Vector3(transform.position.x, transform.position.y + 4 + 1.5f * transform.localScale.x, transform.position.z), transform.rotation, 0);
+                gameObjectSuper.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(0, 0, 50), ForceMode.Impulse);
 
                 amountSuper--;
                 superText.text = "x" + amountSuper.ToString();
@@ -1297,8 +1291,7 @@ public class mainPlayer : PhotonSyncedBehaviour
         GameObject.Find("muerteSound").GetComponent<AudioSource>().Play();
         photonView.RPC("DoGhost", PhotonTargets.All);
 
-        var vacaPos = new Vector3(transform.position.x, transform.position.y + 3, transform.position.z);
-        PhotonNetwork.Instantiate("explosionGelaSplash", vacaPos, transform.rotation, 0);
+        PhotonNetwork.Instantiate("explosionGelaSplash", new Vector3(transform.position.x, transform.position.y + 3, transform.position.z), transform.rotation, 0);
         StartCoroutine(ShowKilledCaptionYield("Absorbed by a medium size pink hyper cubic ocean :("));
         ((mainPlayer)GetComponent(typeof(mainPlayer))).TransitionResetPlayer();
     }
@@ -1324,10 +1317,7 @@ public class mainPlayer : PhotonSyncedBehaviour
 
     void DoBoomeBoxCollision(Collider other)
     {
-        Vector3 currentPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-        Vector3 collisionPos = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-
-        Vector3 dir = currentPos - collisionPos;
+        Vector3 dir = transform.position - other.transform.position;
         GetComponent<PhotonSyncedBehaviour>().AddForce(dir.normalized * (50 + countGrow));
 
         if (photonView.isMine)
@@ -1343,10 +1333,7 @@ public class mainPlayer : PhotonSyncedBehaviour
             PhotonView p = other.transform.parent.gameObject.GetPhotonView();
             if (p.GetComponentInParent<player>().fActivarBomba)
             {
-                Vector3 currentPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-                Vector3 collisionPos = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-
-                Vector3 dir = currentPos - collisionPos;
+                Vector3 dir = transform.position - other.transform.position;
                 GetComponent<PhotonSyncedBehaviour>().AddForce(dir.normalized * (50 + countGrow));
 
                 if (photonView.isMine)
@@ -1362,10 +1349,7 @@ public class mainPlayer : PhotonSyncedBehaviour
             if (p.GetComponent<mainPlayer>().fActivarBomba)
             {
                 Debug.Log("inside doshieldCollision-mainplayer-factivarbomba");
-                Vector3 currentPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-                Vector3 collisionPos = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-
-                Vector3 dir = currentPos - collisionPos;
+                Vector3 dir = transform.position - other.transform.position;
                 GetComponent<PhotonSyncedBehaviour>().AddForce(dir.normalized * (50 + countGrow));
 
                 if (photonView.isMine)
@@ -3412,7 +3396,7 @@ public class mainPlayer : PhotonSyncedBehaviour
 
 		//use Instantiate to create a new object from the prefab
 		//because we need a new one each time we show your dialogue
-		gameObjectMensaje = Instantiate(prefabMensaje, new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation);
+		gameObjectMensaje = Instantiate(prefabMensaje, transform.position, transform.rotation);
 		gameObjectMensaje.transform.parent = transform;
 		gameObjectMensaje.transform.localPosition = new Vector3(1.5f, 2.5f, 0.0f);
 		gameObjectMensaje.transform.localScale = new Vector3(3, 3, 3);
