@@ -47,10 +47,10 @@ public class mainPlayer : PhotonSyncedBehaviour
 
             if (photonView.isMine)
             {
-                PhotonPlayer p = PhotonNetwork.player;
+                PhotonPlayer localPlayer = PhotonNetwork.player;
                 var hashtable = new ExitGames.Client.Photon.Hashtable();
                 hashtable.Add("kills", value);
-                p.SetCustomProperties(hashtable);
+                localPlayer.SetCustomProperties(hashtable);
             }
         }
     }
@@ -439,7 +439,7 @@ public class mainPlayer : PhotonSyncedBehaviour
 
     public void OnPhotonPlayerPropertiesChanged(object[] playerAndUpdatedProps)
     {
-        PhotonPlayer p = playerAndUpdatedProps[0] as PhotonPlayer;
+        PhotonPlayer changedPlayer = playerAndUpdatedProps[0] as PhotonPlayer;
         ExitGames.Client.Photon.Hashtable props = playerAndUpdatedProps[1] as ExitGames.Client.Photon.Hashtable;
 
         if (props == null)
@@ -447,7 +447,7 @@ public class mainPlayer : PhotonSyncedBehaviour
             return;
         }
 
-        if (photonView.owner.ID == p.ID)
+        if (photonView.owner.ID == changedPlayer.ID)
         {
             ApplyProperties(props);
         }
@@ -521,9 +521,9 @@ public class mainPlayer : PhotonSyncedBehaviour
     [PunRPC]
     public void ClientAlterBombaScale(Vector3 scale, bool squish)
     {
-        Transform trans = transform.Find("bomba");
-        trans.GetComponent<Collider>().isTrigger = scale.x < 1;
-        trans.localScale = scale;
+        Transform bomba = transform.Find("bomba");
+        bomba.GetComponent<Collider>().isTrigger = scale.x < 1;
+        bomba.localScale = scale;
 
         if (squish)
         {
@@ -884,10 +884,10 @@ public class mainPlayer : PhotonSyncedBehaviour
     {
         if (claimKill)
         {
-            mainPlayer mainPlayer = GetMainPlayerByPlayerID(PhotonNetwork.player.ID);
-            if (mainPlayer != this)
+            mainPlayer killer = GetMainPlayerByPlayerID(PhotonNetwork.player.ID);
+            if (killer != this)
             {
-                mainPlayer.AddKill();
+                killer.AddKill();
             }
         }
 
@@ -901,8 +901,8 @@ public class mainPlayer : PhotonSyncedBehaviour
         {
             for (int i = 0; i < 4; ++i)
             {
-                int random = Random.Range(0, mainGame.NumFoodSprites);
-                PhotonNetwork.InstantiateSceneObject("food", new Vector3(transform.position.x - Random.Range(-3f, 3f), transform.position.y, transform.position.z - Random.Range(-3f, 3f)), Quaternion.identity, 0, new object[] { random });
+                int spriteIndex = Random.Range(0, mainGame.NumFoodSprites);
+                PhotonNetwork.InstantiateSceneObject("food", new Vector3(transform.position.x - Random.Range(-3f, 3f), transform.position.y, transform.position.z - Random.Range(-3f, 3f)), Quaternion.identity, 0, new object[] { spriteIndex });
             }
             PhotonNetwork.InstantiateSceneObject("vida", transform.position, Quaternion.Euler(0, 0, 0), 0, null);
         }
@@ -1330,8 +1330,8 @@ public class mainPlayer : PhotonSyncedBehaviour
     {
         if (other.transform.parent.tag == "player")
         {
-            PhotonView p = other.transform.parent.gameObject.GetPhotonView();
-            if (p.GetComponentInParent<player>().fActivarBomba)
+            PhotonView shieldOwnerView = other.transform.parent.gameObject.GetPhotonView();
+            if (shieldOwnerView.GetComponentInParent<player>().fActivarBomba)
             {
                 Vector3 dir = transform.position - other.transform.position;
                 GetComponent<PhotonSyncedBehaviour>().AddForce(dir.normalized * (50 + countGrow));
@@ -1344,9 +1344,9 @@ public class mainPlayer : PhotonSyncedBehaviour
         }
         else if (other.transform.parent.tag == "mainPlayer")
         {
-            PhotonView p = other.transform.parent.gameObject.GetPhotonView();
+            PhotonView shieldOwnerView = other.transform.parent.gameObject.GetPhotonView();
 
-            if (p.GetComponent<mainPlayer>().fActivarBomba)
+            if (shieldOwnerView.GetComponent<mainPlayer>().fActivarBomba)
             {
                 Debug.Log("inside doshieldCollision-mainplayer-factivarbomba");
                 Vector3 dir = transform.position - other.transform.position;
@@ -1405,8 +1405,8 @@ public class mainPlayer : PhotonSyncedBehaviour
             fJump = true;
         }
 
-        player player = other.gameObject.GetComponent<player>();
-        if (countGrow > player.countGrow && !player.invincible)
+        player aiPlayer = other.gameObject.GetComponent<player>();
+        if (countGrow > aiPlayer.countGrow && !aiPlayer.invincible)
         {
             countKills++;
             GameObject.Find("killsIcon").GetComponent<Animation>().Play("uiKill");
@@ -1420,7 +1420,7 @@ public class mainPlayer : PhotonSyncedBehaviour
             GameObject.Find("yesSound").GetComponent<AudioSource>().PlayDelayed(1.0f);
             if (countGrow < maxGrow)
             {
-                animalGrowsTo(countGrow + (int)Mathf.Ceil(player.countGrow / 2f) + 1);
+                animalGrowsTo(countGrow + (int)Mathf.Ceil(aiPlayer.countGrow / 2f) + 1);
                 RPCInstantiate("masCorazonParticle", photonView.viewID);
                 RPCInstantiate("masFoodParticle", photonView.viewID);
             }
@@ -1428,29 +1428,29 @@ public class mainPlayer : PhotonSyncedBehaviour
             {
                 RPCInstantiate("masFoodParticle", photonView.viewID);
             }
-            player.ResetPlayer();
+            aiPlayer.ResetPlayer();
             SaySomething(Random.Range(1, 4));
         }
-        else if(countGrow == player.countGrow)
+        else if(countGrow == aiPlayer.countGrow)
         {
             SaySomething(Random.Range(8, 12));
         }
-        else if (countGrow < player.countGrow && !invincible)
+        else if (countGrow < aiPlayer.countGrow && !invincible)
         {
             RPCInstantiate("fantasmaParticles", -1);
             GameObject.Find("muerteSound").GetComponent<AudioSource>().Play();
-            InitSecuenciaDeathPlayer("Eaten by " + player.animalName + " :(");
+            InitSecuenciaDeathPlayer("Eaten by " + aiPlayer.animalName + " :(");
             
-            if (player.countGrow < player.maxGrow)
+            if (aiPlayer.countGrow < aiPlayer.maxGrow)
             {
-                player.animalGrowsTo(player.countGrow + Mathf.Ceil(countGrow / 2f) + 1);
+                aiPlayer.animalGrowsTo(aiPlayer.countGrow + Mathf.Ceil(countGrow / 2f) + 1);
             }
 
             TransitionResetPlayer();
             SaySomething(Random.Range(1, 4));
         }
 
-        else if (player.invincible)
+        else if (aiPlayer.invincible)
         {
             WriteAndShowCaption("Cool down bro! What's the rush?", 7);
         }
@@ -1935,14 +1935,14 @@ public class mainPlayer : PhotonSyncedBehaviour
         CalculateLevel();
     }
 
-    private void SpawnRigModel(GameObject gTem)
+    private void SpawnRigModel(GameObject rigPrefab)
     {
         foreach (Transform child in rigAnimations.transform)
         {
             Destroy(child.gameObject);
         }
 
-        gCurrentAnimalRig = Instantiate(gTem, this.transform.position, transform.Find("mesh").transform.rotation);
+        gCurrentAnimalRig = Instantiate(rigPrefab, this.transform.position, transform.Find("mesh").transform.rotation);
         gCurrentAnimalRig.transform.parent = rigAnimations.transform;
         gCurrentAnimalRig.transform.localScale = new Vector3(1, 1, 1);
         gCurrentAnimalRig.transform.localPosition = Vector3.zero;
@@ -2879,19 +2879,19 @@ public class mainPlayer : PhotonSyncedBehaviour
                 {
                     if (animal.name == "mainPlayer(Clone)")
                     {
-                        PhotonView p = animal.GetPhotonView();
+                        PhotonView animalView = animal.GetPhotonView();
 
-                        if (p.GetComponent<mainPlayer>().countGrow >= countGrow)
+                        if (animalView.GetComponent<mainPlayer>().countGrow >= countGrow)
                         {
-                            p.GetComponent<MapMarker>().Destroy();
-                            p.GetComponent<MapMarker>().markerSprite = mapMarkerSpriteRed;
-                            p.GetComponent<MapMarker>().Create();
+                            animalView.GetComponent<MapMarker>().Destroy();
+                            animalView.GetComponent<MapMarker>().markerSprite = mapMarkerSpriteRed;
+                            animalView.GetComponent<MapMarker>().Create();
                         }
                         else
                         {
-                            p.GetComponent<MapMarker>().Destroy();
-                            p.GetComponent<MapMarker>().markerSprite = mapMarkerSpriteGreen;
-                            p.GetComponent<MapMarker>().Create();
+                            animalView.GetComponent<MapMarker>().Destroy();
+                            animalView.GetComponent<MapMarker>().markerSprite = mapMarkerSpriteGreen;
+                            animalView.GetComponent<MapMarker>().Create();
                         }
                     }
                 }
@@ -2942,8 +2942,8 @@ public class mainPlayer : PhotonSyncedBehaviour
 
         yield return new WaitForSeconds(seg);
         gameObjectPoop = PhotonNetwork.Instantiate("poop", transform.position + transform.forward * 2.5f * -transform.localScale.x, transform.rotation, 0);
-        float tS = 1 + transform.localScale.x / 1.5f;
-        gameObjectPoop.transform.localScale = new Vector3(tS, tS, tS);
+        float scale = 1 + transform.localScale.x / 1.5f;
+        gameObjectPoop.transform.localScale = new Vector3(scale, scale, scale);
 
         GameObject.Find("huySound").GetComponent<AudioSource>().Play();
     }
@@ -3203,10 +3203,10 @@ public class mainPlayer : PhotonSyncedBehaviour
         playerColor = new Color(Random.Range(0.0f, 1.0f), Random.Range(0.0f, 1.0f), Random.Range(0.0f, 1.0f));
         materiales[0].color = playerColor;
 
-        PhotonPlayer p = PhotonNetwork.player;
+        PhotonPlayer localPlayer = PhotonNetwork.player;
         var hashtable = new ExitGames.Client.Photon.Hashtable();
         hashtable.Add("color", utils.MakeHSB(playerColor));
-        p.SetCustomProperties(hashtable);
+        localPlayer.SetCustomProperties(hashtable);
 
         growBarImage.color = playerColor;
 
@@ -3515,8 +3515,8 @@ public class mainPlayer : PhotonSyncedBehaviour
         SetNormalSpeed();
         fJump = true;
         fGela = false;
-        float tS = transform.localScale.x;
-        transform.localScale = new Vector3(tS, tS, tS);
+        float scale = transform.localScale.x;
+        transform.localScale = new Vector3(scale, scale, scale);
         transform.rotation = Quaternion.Euler(0, transform.eulerAngles.y, 0);
     }
 
@@ -3526,7 +3526,7 @@ public class mainPlayer : PhotonSyncedBehaviour
         StartCoroutine(MakeMeMortalAgain(waitTime));
     }
 
-    private IEnumerator CoolDownVeneno(GameObject obj)
+    private IEnumerator CoolDownVeneno(GameObject jelly)
     {
         onCoolDownVeneno = false;
         yield return new WaitForSeconds(2.0f);
@@ -3535,10 +3535,10 @@ public class mainPlayer : PhotonSyncedBehaviour
         {
             TriggerDeath("Killed by diabetic coma  :(", false);
 
-            if (obj.GetPhotonView().ownerId != this.GetComponent<PhotonView>().ownerId)
+            if (jelly.GetPhotonView().ownerId != this.GetComponent<PhotonView>().ownerId)
             {
-                mainPlayer mainPlayer = GetMainPlayerByPlayerID(obj.GetPhotonView().ownerId);
-                mainPlayer.AddKill(true);
+                mainPlayer jellyOwner = GetMainPlayerByPlayerID(jelly.GetPhotonView().ownerId);
+                jellyOwner.AddKill(true);
             }
         }
         else
@@ -3655,8 +3655,8 @@ public class mainPlayer : PhotonSyncedBehaviour
             rb.isKinematic = false;
             fGela = false;
 
-            float tS = transform.localScale.x;
-            transform.localScale = new Vector3(tS, tS, tS);
+            float scale = transform.localScale.x;
+            transform.localScale = new Vector3(scale, scale, scale);
             transform.rotation = Quaternion.Euler(0, transform.localEulerAngles.y, 0);
         }
     }
@@ -3815,14 +3815,14 @@ public class mainPlayer : PhotonSyncedBehaviour
 
     public static mainPlayer GetMainPlayerByPlayerID(int playerID)
     {
-        var objs = GameObject.FindGameObjectsWithTag("mainPlayer");
+        var playerObjects = GameObject.FindGameObjectsWithTag("mainPlayer");
 
-        foreach (GameObject obj in objs)
+        foreach (GameObject playerObject in playerObjects)
         {
-            mainPlayer mainPlayer = obj.GetComponent<mainPlayer>();
-            if (mainPlayer != null && mainPlayer.photonView != null && mainPlayer.photonView.ownerId == playerID)
+            mainPlayer candidate = playerObject.GetComponent<mainPlayer>();
+            if (candidate != null && candidate.photonView != null && candidate.photonView.ownerId == playerID)
             {
-                return mainPlayer;
+                return candidate;
             }
         }
 
@@ -3880,8 +3880,8 @@ public class mainPlayer : PhotonSyncedBehaviour
         fGela = false;
 
         GameObject.Find("gelatinaSound").GetComponent<AudioSource>().Play();
-        float tS = transform.localScale.x;
-        transform.localScale = new Vector3(tS, tS, tS);
+        float scale = transform.localScale.x;
+        transform.localScale = new Vector3(scale, scale, scale);
         transform.rotation = Quaternion.Euler(0, transform.localEulerAngles.y, 0);
     }
 
@@ -3908,11 +3908,11 @@ public class mainPlayer : PhotonSyncedBehaviour
             return;
         }
 
-        float incGrow = countGrow;
-        incGrow = Mathf.Round(incGrow / 2) + 1;
-        countGrow = (int)incGrow;
+        float newGrow = countGrow;
+        newGrow = Mathf.Round(newGrow / 2) + 1;
+        countGrow = (int)newGrow;
 
-        float scale = 0.30f + (0.07f * incGrow);
+        float scale = 0.30f + (0.07f * newGrow);
         transform.localScale = new Vector3(scale, scale, scale);
 
         SetNormalSpeed();
