@@ -225,12 +225,12 @@ public abstract class PhotonSyncedBehaviour : Photon.MonoBehaviour
     [PunRPC]
     protected void ClientAttach(int viewID)
     {
-        PhotonView photonView = PhotonView.Find(viewID);
+        PhotonView parentView = PhotonView.Find(viewID);
 
-        if (photonView == null)
+        if (parentView == null)
             return;
 
-        transform.parent = photonView.transform;
+        transform.parent = parentView.transform;
     }
 
     public void RPCDetatch()
