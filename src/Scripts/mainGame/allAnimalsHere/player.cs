@@ -498,8 +498,7 @@ public class player : PhotonSyncedBehaviour
                 {
                     StartCoroutine(CoolDownMisil());
                     gameObjectMisil = PhotonNetwork.Instantiate("misil", new Vector3(transform.position.x, transform.position.y + transform.localScale.y + 2, transform.position.z), transform.rotation, 0);
-                    Vector3 f = new Vector3(0, 1, 43);
-                    gameObjectMisil.GetComponent<Rigidbody>().AddRelativeForce(f, ForceMode.VelocityChange);
+                    gameObjectMisil.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(0, 1, 43), ForceMode.VelocityChange);
                     amountMisil--;
                     if (amountMisil == 0)
                     {
@@ -513,8 +512,7 @@ public class player : PhotonSyncedBehaviour
                 {
                     StartCoroutine(CoolDownMina());
                     gameObjectMina = PhotonNetwork.Instantiate("mina", new Vector3(transform.position.x, transform.position.y + 1 + 1.5f * (transform.localScale.y), transform.position.z), transform.rotation, 0);
-                    Vector3 f = new Vector3(0, 0, -4);
-                    gameObjectMina.GetComponent<Rigidbody>().AddRelativeForce(f, ForceMode.VelocityChange);
+                    gameObjectMina.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(0, 0, -4), ForceMode.VelocityChange);
                     amountMina--;
                     if (amountMina == 0)
                     {
@@ -531,8 +529,7 @@ public class player : PhotonSyncedBehaviour
 
                     Vector3 posToInst = new Vector3(transform.position.x, transform.position.y + 4 + 1.5f * (transform.localScale.x), transform.position.z);
                     gameObjectSuper = PhotonNetwork.Instantiate("misilSuper", posToInst, transform.rotation, 0);
-                    Vector3 f = new Vector3(0, 0, 50);
-                    gameObjectSuper.GetComponent<Rigidbody>().AddRelativeForce(f, ForceMode.VelocityChange);
+                    gameObjectSuper.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(0, 0, 50), ForceMode.VelocityChange);
                     amountSuper--;
                     if (amountSuper == 0)
                     {
@@ -575,8 +572,7 @@ public class player : PhotonSyncedBehaviour
                 {
                     StartCoroutine(CoolDownAtomic());
                     gameObjectAtomic = PhotonNetwork.Instantiate("atomic", new Vector3(transform.position.x, transform.position.y + 1 + 1.5f * (transform.localScale.y), transform.position.z), transform.rotation, 0);
-                    Vector3 f = new Vector3(0, 35, 16);
-                    gameObjectAtomic.GetComponent<Rigidbody>().AddRelativeForce(f, ForceMode.VelocityChange);
+                    gameObjectAtomic.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(0, 35, 16), ForceMode.VelocityChange);
                     amountAtomic--;
                     if (amountAtomic == 0)
                     {
@@ -590,8 +586,7 @@ public class player : PhotonSyncedBehaviour
                 {
                     StartCoroutine(CoolDownGela());
                     gameObjectGela = PhotonNetwork.Instantiate("gelatina", new Vector3(transform.position.x, transform.position.y + 2 + 1.5f * (transform.localScale.y), transform.position.z), transform.rotation, 0);
-                    Vector3 f = new Vector3(0, 4, 45);
-                    gameObjectGela.GetComponent<Rigidbody>().AddRelativeForce(f, ForceMode.VelocityChange);
+                    gameObjectGela.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(0, 4, 45), ForceMode.VelocityChange);
                     amountGela--;
                     if (amountGela == 0)
                     {
@@ -604,7 +599,7 @@ public class player : PhotonSyncedBehaviour
                 if (!onCoolDownEle)
                 {
                     StartCoroutine(CoolDownEle());
-                    gameObjectEle = PhotonNetwork.Instantiate("electricField", new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation, 0);
+                    gameObjectEle = PhotonNetwork.Instantiate("electricField", transform.position, transform.rotation, 0);
                     gameObjectEle.transform.parent = transform;
                     amountEle--;
                     if (amountEle == 0)
@@ -744,8 +739,7 @@ public class player : PhotonSyncedBehaviour
     {
         if (claimKill)
         {
-            mainPlayer mp = mainPlayer.GetMainPlayerByPlayerID(PhotonNetwork.player.ID);
-            mp.AddKill(false);
+            mainPlayer.GetMainPlayerByPlayerID(PhotonNetwork.player.ID).AddKill(false);
         }
 
         // Spawn food that the player was eating instead
@@ -830,9 +824,7 @@ public class player : PhotonSyncedBehaviour
 
     private void DoBoomeBoxCollision(Collider other)
     {
-        Vector3 position1 = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-        Vector3 position2 = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-        Vector3 dir = position1 - position2;
+        Vector3 dir = transform.position - other.transform.position;
 		GetComponent<PhotonSyncedBehaviour>().AddForce(dir.normalized * (50 + countGrow), false);
     }
 
@@ -842,18 +834,14 @@ public class player : PhotonSyncedBehaviour
         {
             if (other.gameObject.GetComponentInParent<player>().fActivarBomba)
             {
-                Vector3 position1 = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-                Vector3 position2 = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-                Vector3 dir = position1 - position2;
+                Vector3 dir = transform.position - other.transform.position;
 				GetComponent<PhotonSyncedBehaviour>().AddForce(dir.normalized * (50 + countGrow), false);
             }
         } else if (other.transform.parent.tag == "mainPlayer")
         {
             if (other.gameObject.GetComponentInParent<mainPlayer>().fActivarBomba)
             {
-                Vector3 position1 = new Vector3(transform.position.x, transform.position.y, transform.position.z); ;
-                Vector3 position2 = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-                Vector3 dir = position1 - position2;
+                Vector3 dir = transform.position - other.transform.position;
 				GetComponent<PhotonSyncedBehaviour>().AddForce(dir.normalized * (50 + countGrow), false);
             }
         }
@@ -1471,7 +1459,7 @@ public class player : PhotonSyncedBehaviour
             return;
         }
 
-        gameObjectMensaje = (GameObject)Instantiate(prefabMensaje, new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation);
+        gameObjectMensaje = Instantiate(prefabMensaje, transform.position, transform.rotation);
         gameObjectMensaje.transform.parent = transform;
         gameObjectMensaje.transform.localPosition = new Vector3(-1.5f, 2.5f, 0);
         gameObjectMensaje.transform.localScale = new Vector3(3, 3, 3);
