@@ -90,7 +90,7 @@ public class player : PhotonSyncedBehaviour
     public int direFrequency;
     public int fireFrequency;
     public int jumpFrequency;
-    private int Wc;
+    private int weaponChoice;
     public bool fJump;
     public bool fGela;
     public Sprite yoloText;
@@ -546,18 +546,18 @@ public class player : PhotonSyncedBehaviour
                     StartCoroutine(CoolDownSaw());
                     InitMakeMeMortal(0.5f);
 
-                    Vector3 f = new Vector3(0, 0, 10);
+                    Vector3 force = new Vector3(0, 0, 10);
                     gameObjectSaw = PhotonNetwork.Instantiate("saw", new Vector3(transform.position.x, transform.position.y + 4 * (transform.localScale.y), transform.position.z), transform.rotation, 0);
-                    gameObjectSaw.GetComponent<Rigidbody>().AddRelativeForce(f, ForceMode.VelocityChange);
+                    gameObjectSaw.GetComponent<Rigidbody>().AddRelativeForce(force, ForceMode.VelocityChange);
                     for (var i = 1; i < 4; i++)
                     {
                         gameObjectSaw = PhotonNetwork.Instantiate("saw", new Vector3(transform.position.x, transform.position.y + 4 * (transform.localScale.y), transform.position.z), Quaternion.Euler(transform.rotation.x, transform.localEulerAngles.y + i * 45, transform.rotation.z), 0);
-                        gameObjectSaw.GetComponent<Rigidbody>().AddRelativeForce(f, ForceMode.VelocityChange);
+                        gameObjectSaw.GetComponent<Rigidbody>().AddRelativeForce(force, ForceMode.VelocityChange);
                         gameObjectSaw = PhotonNetwork.Instantiate("saw", new Vector3(transform.position.x, transform.position.y + 4 * (transform.localScale.y), transform.position.z), Quaternion.Euler(transform.rotation.x, transform.localEulerAngles.y - i * 45, transform.rotation.z), 0);
-                        gameObjectSaw.GetComponent<Rigidbody>().AddRelativeForce(f, ForceMode.VelocityChange);
+                        gameObjectSaw.GetComponent<Rigidbody>().AddRelativeForce(force, ForceMode.VelocityChange);
                     }
                     gameObjectSaw = PhotonNetwork.Instantiate("saw", new Vector3(transform.position.x, transform.position.y + 4 * (transform.localScale.y), transform.position.z), Quaternion.Euler(transform.rotation.x, transform.localEulerAngles.y-180, transform.rotation.z), 0);
-                    gameObjectSaw.GetComponent<Rigidbody>().AddRelativeForce(f, ForceMode.VelocityChange);
+                    gameObjectSaw.GetComponent<Rigidbody>().AddRelativeForce(force, ForceMode.VelocityChange);
 
                     amountSaw--;
                     if (amountSaw == 0)
@@ -709,13 +709,13 @@ public class player : PhotonSyncedBehaviour
         //should have ability 1
         if (PlayerPrefs.GetInt("fA1")==1)
         {
-            Wc = UnityEngine.Random.Range(1, 11);
+            weaponChoice = UnityEngine.Random.Range(1, 11);
         }
         else
         {
-            Wc = UnityEngine.Random.Range(1, 10);
+            weaponChoice = UnityEngine.Random.Range(1, 10);
         }
-        switch (Wc)
+        switch (weaponChoice)
         {
             case 1: DoPowerup(POWERUP_TYPE.MINA); fCheckIfMoving = false; break;
             case 2: DoPowerup(POWERUP_TYPE.MISIL); fCheckIfMoving = false; break;
@@ -745,8 +745,8 @@ public class player : PhotonSyncedBehaviour
         // Spawn food that the player was eating instead
         for (int i = 0; i < 4; i++)
         {
-            int rand = UnityEngine.Random.Range(0, mainGame.NumFoodSprites);
-            PhotonNetwork.InstantiateSceneObject("food", new Vector3(transform.position.x - UnityEngine.Random.Range(-3.0f, 3.0f), transform.position.y, transform.position.z - UnityEngine.Random.Range(-3.0f, 3.0f)), Quaternion.identity, 0, new object[] { rand });
+            int foodSprite = UnityEngine.Random.Range(0, mainGame.NumFoodSprites);
+            PhotonNetwork.InstantiateSceneObject("food", new Vector3(transform.position.x - UnityEngine.Random.Range(-3.0f, 3.0f), transform.position.y, transform.position.z - UnityEngine.Random.Range(-3.0f, 3.0f)), Quaternion.identity, 0, new object[] { foodSprite });
         }
 
         // Spawn a health power-up
@@ -1101,7 +1101,7 @@ public class player : PhotonSyncedBehaviour
         }
     }
 
-    private void SpawnRigModel(GameObject gTem)
+    private void SpawnRigModel(GameObject rigPrefab)
     {
         foreach (Transform child in rigAnimations.transform) 
         {
@@ -1109,7 +1109,7 @@ public class player : PhotonSyncedBehaviour
 		}
 
         // Instantiate and parent the model
-        gCurrentAnimalRig = Instantiate(gTem, transform.position, transform.Find("mesh").transform.rotation);
+        gCurrentAnimalRig = Instantiate(rigPrefab, transform.position, transform.Find("mesh").transform.rotation);
         gCurrentAnimalRig.transform.parent = rigAnimations.transform;
         gCurrentAnimalRig.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         gCurrentAnimalRig.transform.localPosition = Vector3.zero;
@@ -1374,10 +1374,10 @@ public class player : PhotonSyncedBehaviour
 
     public void ChangeDirection()
     {
-        int op = UnityEngine.Random.Range(1, 4);
-        int subOp = UnityEngine.Random.Range(1, 5);
+        int moveChoice = UnityEngine.Random.Range(1, 4);
+        int turnChoice = UnityEngine.Random.Range(1, 5);
 
-        switch (op)
+        switch (moveChoice)
         {
             case 1:
                 moveFront = true;
@@ -1409,7 +1409,7 @@ public class player : PhotonSyncedBehaviour
                 cntForChangeDire = UnityEngine.Random.Range(150, 300);
                 break;
         }
-        switch (subOp)
+        switch (turnChoice)
         {
             case 1:
                 turnLeft = true;
@@ -1491,8 +1491,8 @@ public class player : PhotonSyncedBehaviour
         yield return new WaitForSeconds(4);
 
         gameObjectPoop = PhotonNetwork.Instantiate("poop", transform.position + (transform.forward * 2.5f * -transform.localScale.x), transform.rotation, 0);
-        float tS = 1 + transform.localScale.x / 1.5f;
-        gameObjectPoop.transform.localScale = new Vector3(tS,tS,tS);
+        float poopSize = 1 + transform.localScale.x / 1.5f;
+        gameObjectPoop.transform.localScale = new Vector3(poopSize,poopSize,poopSize);
     }
     
     public void InitMakeMeMortal(float waitTime)
@@ -1637,8 +1637,8 @@ public class player : PhotonSyncedBehaviour
 			Rigidbody.isKinematic = false;
 			fGela = false;
 
-			float s = transform.localScale.x;
-			transform.localScale = new Vector3 (s, s, s);
+			float size = transform.localScale.x;
+			transform.localScale = new Vector3 (size, size, size);
 
 			transform.rotation = Quaternion.Euler (0, transform.localEulerAngles.y, 0);
 		}
@@ -1699,8 +1699,8 @@ public class player : PhotonSyncedBehaviour
         SetNormalSpeed();
         fJump = true;
         fGela = false;
-        float s = transform.localScale.x;
-        transform.localScale = new Vector3(s, s, s);
+        float size = transform.localScale.x;
+        transform.localScale = new Vector3(size, size, size);
     }
 
     public void DoEleCollision()
