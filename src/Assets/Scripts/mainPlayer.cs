@@ -2942,8 +2942,8 @@ public class mainPlayer : PhotonSyncedBehaviour
 
         yield return new WaitForSeconds(seg);
         gameObjectPoop = PhotonNetwork.Instantiate("poop", transform.position + transform.forward * 2.5f * -transform.localScale.x, transform.rotation, 0);
-        float scale = 1 + transform.localScale.x / 1.5f;
-        gameObjectPoop.transform.localScale = new Vector3(scale, scale, scale);
+        float poopSize = 1 + transform.localScale.x / 1.5f;
+        gameObjectPoop.transform.localScale = new Vector3(poopSize, poopSize, poopSize);
 
         GameObject.Find("huySound").GetComponent<AudioSource>().Play();
     }

@@ -745,8 +745,8 @@ public class player : PhotonSyncedBehaviour
         // Spawn food that the player was eating instead
         for (int i = 0; i < 4; i++)
         {
-            int foodSprite = UnityEngine.Random.Range(0, mainGame.NumFoodSprites);
-            PhotonNetwork.InstantiateSceneObject("food", new Vector3(transform.position.x - UnityEngine.Random.Range(-3.0f, 3.0f), transform.position.y, transform.position.z - UnityEngine.Random.Range(-3.0f, 3.0f)), Quaternion.identity, 0, new object[] { foodSprite });
+            int spriteIndex = UnityEngine.Random.Range(0, mainGame.NumFoodSprites);
+            PhotonNetwork.InstantiateSceneObject("food", new Vector3(transform.position.x - UnityEngine.Random.Range(-3.0f, 3.0f), transform.position.y, transform.position.z - UnityEngine.Random.Range(-3.0f, 3.0f)), Quaternion.identity, 0, new object[] { spriteIndex });
         }
 
         // Spawn a health power-up
