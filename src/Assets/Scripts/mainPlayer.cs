@@ -387,10 +387,10 @@ public class mainPlayer : PhotonSyncedBehaviour
         }
         else
         {
-            ((mainPlayer)GetComponent(typeof(mainPlayer))).ResetPlayer();
+            GetComponent<mainPlayer>().ResetPlayer();
         }
-        ((mainPlayer)GetComponent(typeof(mainPlayer))).TransitionResetPlayer();
-        ((mainPlayer)GetComponent(typeof(mainPlayer))).CalculateLevel();
+        GetComponent<mainPlayer>().TransitionResetPlayer();
+        GetComponent<mainPlayer>().CalculateLevel();
 
         if (photonView.isMine)
         {
@@ -404,7 +404,7 @@ public class mainPlayer : PhotonSyncedBehaviour
         }
         else
         {
-            ((MapMarker)GetComponent(typeof(MapMarker))).isActive = true;
+            GetComponent<MapMarker>().isActive = true;
         }
     
         GameObject.Find("sombra").SetActive(false);
@@ -484,11 +484,11 @@ public class mainPlayer : PhotonSyncedBehaviour
 
         if (countGrow > oldCountGrow)
         {
-            ((mainPlayer)GetComponent(typeof(mainPlayer))).animalGrowsTo(countGrow);
+            GetComponent<mainPlayer>().animalGrowsTo(countGrow);
         }
         else if (countGrow < oldCountGrow)
         {
-            ((mainPlayer)GetComponent(typeof(mainPlayer))).animalShrinksTo(countGrow);
+            GetComponent<mainPlayer>().animalShrinksTo(countGrow);
         }
 
         anim.speed             = (bool)stream.ReceiveNext() ? 1 : 0;
@@ -651,8 +651,8 @@ public class mainPlayer : PhotonSyncedBehaviour
                 photonView.RPC("DoGhost", PhotonTargets.All);
                 GameObject.Find("alarmaSound").GetComponent<AudioSource>().Stop();
                 GameObject.Find("muerteSound").GetComponent<AudioSource>().Play();
-                StartCoroutine(((mainPlayer)GetComponent(typeof(mainPlayer))).ShowKilledCaptionYield("Death by starvation :("));
-                ((mainPlayer)GetComponent(typeof(mainPlayer))).TransitionResetPlayer();
+                StartCoroutine(GetComponent<mainPlayer>().ShowKilledCaptionYield("Death by starvation :("));
+                GetComponent<mainPlayer>().TransitionResetPlayer();
             }
         }
 
@@ -727,8 +727,8 @@ public class mainPlayer : PhotonSyncedBehaviour
         {
             GameObject.Find("muerteSound").GetComponent<AudioSource>().Play();
             photonView.RPC("DoGhost", PhotonTargets.All);
-            StartCoroutine(((mainPlayer)GetComponent(typeof(mainPlayer))).ShowKilledCaptionYield("Death by loss of perspective :("));
-            ((mainPlayer)GetComponent(typeof(mainPlayer))).TransitionResetPlayer();
+            StartCoroutine(GetComponent<mainPlayer>().ShowKilledCaptionYield("Death by loss of perspective :("));
+            GetComponent<mainPlayer>().TransitionResetPlayer();
         }
 
         if (fCameraAnimation)
@@ -1066,7 +1066,7 @@ public class mainPlayer : PhotonSyncedBehaviour
             if (!onCoolDownSuper)
             {
                 StartCoroutine(CoolDownSuper());
-                ((mainPlayer)GetComponent(typeof(mainPlayer))).InitMakeMeMortal(0.5f);
+                GetComponent<mainPlayer>().InitMakeMeMortal(0.5f);
 
                 gameObjectSuper = PhotonNetwork.Instantiate("misilSuperMain", new Vector3(transform.position.x, transform.position.y + 4 + 1.5f * transform.localScale.x, transform.position.z), transform.rotation, 0);
                 gameObjectSuper.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(0, 0, 50), ForceMode.Impulse);
@@ -1095,7 +1095,7 @@ public class mainPlayer : PhotonSyncedBehaviour
             if (!onCoolDownSaw)
             {
                 StartCoroutine(CoolDownSaw());
-                ((mainPlayer)GetComponent(typeof(mainPlayer))).InitMakeMeMortal(0.5f);
+                GetComponent<mainPlayer>().InitMakeMeMortal(0.5f);
 
                 var vecForAndar = new Vector3(0, 0, 10);
 
@@ -1131,7 +1131,7 @@ public class mainPlayer : PhotonSyncedBehaviour
         else if (fEmptySound)
         {
             GameObject.Find("emptySound").GetComponent<AudioSource>().Play();
-            ((mainPlayer)GetComponent(typeof(mainPlayer))).SaySomething(12);
+            GetComponent<mainPlayer>().SaySomething(12);
             fEmptySound = false;
             StartCoroutine(FlagEmptySoundYield());
         }
@@ -1173,7 +1173,7 @@ public class mainPlayer : PhotonSyncedBehaviour
     {
         if (other.gameObject.tag == "base")
         {
-            ((mainPlayer)GetComponent(typeof(mainPlayer))).SaySomething(Random.Range(1, 5));
+            GetComponent<mainPlayer>().SaySomething(Random.Range(1, 5));
             if (fOffGround)
             {
                 fOnGround = false;
@@ -1293,7 +1293,7 @@ public class mainPlayer : PhotonSyncedBehaviour
 
         PhotonNetwork.Instantiate("explosionGelaSplash", new Vector3(transform.position.x, transform.position.y + 3, transform.position.z), transform.rotation, 0);
         StartCoroutine(ShowKilledCaptionYield("Absorbed by a medium size pink hyper cubic ocean :("));
-        ((mainPlayer)GetComponent(typeof(mainPlayer))).TransitionResetPlayer();
+        GetComponent<mainPlayer>().TransitionResetPlayer();
     }
 
     void DoLandCollision(Collider other)
@@ -3275,7 +3275,7 @@ public class mainPlayer : PhotonSyncedBehaviour
         photonView.RPC("HideWeaponIcon", PhotonTargets.All);
 
         StopAllCoroutines();
-        ((mainPlayer)GetComponent(typeof(mainPlayer))).InitMakeMeMortal(4.0f);
+        GetComponent<mainPlayer>().InitMakeMeMortal(4.0f);
         RPCInstantiate("blackHoleParticles", photonView.viewID);
     }
 
