@@ -38,16 +38,16 @@ public class inGameLeaderboard : Photon.MonoBehaviour
         this.NamesText.text = string.Empty;
         this.KillsText.text = string.Empty;
         var ranked = PhotonNetwork.playerList.
-                         Where<PhotonPlayer>(p => p.CustomProperties.ContainsKey("kills") && p.CustomProperties.ContainsKey("name")).
-                         OrderByDescending<PhotonPlayer, int>(p => (int)p.CustomProperties["kills"]);
+                         Where(p => p.CustomProperties.ContainsKey("kills") && p.CustomProperties.ContainsKey("name")).
+                         OrderByDescending(p => (int)p.CustomProperties["kills"]);
         foreach (var photonPlayer in ranked)
         {
             this.NamesText.text += photonPlayer.CustomProperties["name"] + "\n";
             this.KillsText.text += photonPlayer.CustomProperties["kills"] + "\n";
         }
-        if (PhotonNetwork.offlineMode || ranked.Count<PhotonPlayer>() <= 0)
+        if (PhotonNetwork.offlineMode || ranked.Count() <= 0)
             return;
-        var best = ranked.First<PhotonPlayer>();
+        var best = ranked.First();
         var bestKills = (int)best.CustomProperties["kills"];
         var bestName = best.CustomProperties["name"].ToString();
         if (this.currentBestScore >= bestKills)
